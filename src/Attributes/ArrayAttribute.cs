@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Attributes
+{
+	/// <summary>
+	/// Массив атрибутов.  
+	/// </summary>
+	public class ArrayAttribute : PropertyAttribute
+    {}
+}

@@ -1,0 +1,39 @@
+using System.Linq;
+using Assets.Scripts.Cars.CarCharacteristics;
+using Assets.Scripts.Helper;
+using UnityEngine;
+
+namespace Assets.Scripts.Cars.CarSettings
+{
+	public class SuspensionBehavior : BaseCarSetting
+	{
+	    public GameObject Body;
+
+	    public override void Apply(CarCharacteristic carCharacteristic)
+	    {
+	        const int suspensionGroup = 3;
+            int countImprovements = carCharacteristic.CountImprovements.Suspension;
+	        int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, suspensionGroup);
+
+	        // Joints are sorted by the name of the connected wheel so the scale factor below
+	        // always reaches the same wheel in the same order.
+	        var wheels = Body.GetComponents<WheelJoint2D>().OrderBy(s => s.connectedBody.name).ToList();
+
+	        // The first joint gets full values, the second 0.9, the third 0.8, and so on. From the
+	        // eleventh joint on the factor is zero or negative.
+	        float koef = 1;
+            foreach (WheelJoint2D wheel in wheels)
+            {
+                var suspension = new JointSuspension2D
+                                     {
+                                         dampingRatio = carCharacteristic.DampingRatio.GetValue(currentImprovements, countImprovements) * koef,
+                                         frequency = carCharacteristic.Frequency.GetValue(currentImprovements, countImprovements) * koef,
+                                         angle = 90
+                                     };
+                koef -= 0.1f;
+
+                wheel.suspension = suspension;
+            }
+	    }
+	}
+}

@@ -1,0 +1,65 @@
+using System.Linq;
+using GoogleMobileAnalytics;
+using UnityEngine;
+
+namespace Assets.Scripts.Game.Trainings {
+    /// <summary>
+    /// Intermediate pipe unloading hint, run until that lesson has succeeded once.
+    /// </summary>
+    public class PipeIntermediaryTraining : BaseTraining {
+        private BaseTrainingItem _loadingZoneInfo;
+        private TrainingManager _trainingManager;
+        private bool _isFirst;
+
+        // Use this for initialization
+        private void Start() {
+            // Disabled once passed or without the hint object, before any event is subscribed.
+            enabled = !Configuration.IsIntermediateUnloadingTrainingSuccess;
+
+            var loadingZoneInfo = GameObject.FindGameObjectsWithTag("Training").FirstOrDefault(s => s.name == "PipeIntermediaryTraining");
+            if (loadingZoneInfo != null) {
+                _loadingZoneInfo = loadingZoneInfo.GetComponent<BaseTrainingItem>();
+                loadingZoneInfo.gameObject.SetActive(false);
+            }
+            else {
+                enabled = false;
+            }
+
+            if (!enabled) {
+                return;
+            }
+            GoogleAnalyticsControl.Instance.LogEvent("GameStatistics", "Training", "Show IntermediateUnloading");
+
+            _trainingManager = GetComponent<TrainingManager>();
+            _trainingManager.ChangeState += OnChangeState;
+            _trainingManager.TrainingSuccess += OnTrainingSuccess;
+        }
+
+        private void OnTrainingSuccess() {
+            GoogleAnalyticsControl.Instance.LogEvent("GameStatistics", "Training", "Success IntermediateUnloading");
+            Configuration.IsIntermediateUnloadingTrainingSuccess = true;
+        }
+
+        private void OnChangeState(TrainingGameState state) {
+            switch (state) {
+                case TrainingGameState.Game:
+                    if (_loadingZoneInfo != null) {
+                        _loadingZoneInfo.SetActive(true);
+                    }
+                    _trainingManager.BackButtonArrow.SetActive(false);
+                    break;
+                case TrainingGameState.Unloading:
+                    if (_loadingZoneInfo != null) {
+                        _loadingZoneInfo.SetActive(true);
+                    }
+                    // The back arrow is shown on the first unloading only; later unloadings show
+                    // just the hint.
+                    if (!_isFirst) {
+                        _isFirst = true;
+                        _trainingManager.BackButtonArrow.SetActive(true);
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System.Linq;
+using GoogleMobileAnalytics;
+using UnityEngine;
+
+namespace Assets.Scripts.Game.Trainings{
+    /// <summary>
+    /// Pipe unloading hint, run until that lesson has succeeded once.
+    /// </summary>
+    public class PipeUnloadingTraining : BaseTraining {
+        private BaseTrainingItem _loadingZoneInfo;
+        private TrainingManager _trainingManager;
+        private bool _isFirst;
+        
+        private void Start() {
+            // Disabled once passed or without the hint object, before any event is subscribed.
+            enabled = !Configuration.IsPipeUnloadingTrainingSuccess;
+
+            var loadingZoneInfo = GameObject.FindGameObjectsWithTag("Training").FirstOrDefault(s => s.name == "PipeUnloadingTraining");
+            if (loadingZoneInfo != null) {
+                _loadingZoneInfo = loadingZoneInfo.GetComponent<BaseTrainingItem>();
+                loadingZoneInfo.gameObject.SetActive(false);
+            } else {
+                enabled = false;
+            }
+
+            if (!enabled) {
+                return;
+            }
+            GoogleAnalyticsControl.Instance.LogEvent("GameStatistics", "Training", "Show PipeUnloading");
+
+            _trainingManager = GetComponent<TrainingManager>();
+            _trainingManager.ChangeState += OnChangeState;
+            _trainingManager.TrainingSuccess += OnTrainingSuccess;
+        }
+
+        private void OnTrainingSuccess() {
+            GoogleAnalyticsControl.Instance.LogEvent("GameStatistics", "Training", "Success PipeUnloading");
+            Configuration.IsPipeUnloadingTrainingSuccess = true;
+        }
+
+        private void OnChangeState(TrainingGameState state) {
+            switch (state) {
+                case TrainingGameState.Game:
+                    if (_loadingZoneInfo != null) {
+                        _loadingZoneInfo.SetActive(true);
+                    }
+                    _trainingManager.BackButtonArrow.SetActive(false);
+                    break;
+                case TrainingGameState.Unloading:
+                    if (_loadingZoneInfo != null) {
+                        _loadingZoneInfo.SetActive(true);
+                    }
+                    // The back arrow is shown on the first unloading only.
+                    if (!_isFirst) {
+                        _isFirst = true;
+                        _trainingManager.BackButtonArrow.SetActive(true);
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Globalization;
+
+namespace Assets.Scripts.Helper
+{
+    public static class Extensions
+    {
+        /// <summary>
+        /// Handles enum flag tests. A null source gives false rather than throwing.
+        /// </summary>
+        public static bool HasFlag(this Enum source, Enum flag)
+        {
+            if (source == null)
+            {
+                return false;
+            }
+            if (flag == null)
+                throw new ArgumentNullException("value");
+            // The flag must be a defined value of the source's enum type, so a combined flag value
+            // that is not declared is rejected.
+            if (!(Enum.IsDefined(source.GetType(), flag)))
+                throw new ArgumentException(string.Format("Enumeration type mismatch.  The flag is of type '{0}', was expecting '{1}'.", flag.GetType(), source.GetType()));
+            ulong num1 = Convert.ToUInt64(source);
+            ulong num2 = Convert.ToUInt64(flag);
+            return (num1 & num2) == num2;
+        }
+
+        public static string CoinsToString(this int coins)
+        {
+            // Swedish culture groups thousands with a space, so 12345 shows as "12 345" with no
+            // decimals.
+            return coins.ToString("n0", new CultureInfo("sv-SE"));
+        }
+    }
+}

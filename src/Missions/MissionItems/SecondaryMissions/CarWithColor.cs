@@ -1,0 +1,44 @@
+using Assets.Scripts.Cars;
+using Assets.Scripts.Helper;
+using SmartLocalization;
+
+namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
+{
+    public class CarWithColor : BaseMissionItem, IEndGame
+    {
+        private readonly DesignColorPart _color;
+        private readonly CarPart _carPart;
+
+        public CarWithColor(DesignColorPart color, CarPart carPart)
+        {
+            _color = color;
+            _carPart = carPart;
+        }
+
+        public override void CreateDescription()
+        {
+            var s = LanguageManager.Instance.GetTextValue("MissionsSecondary.CarWithColor");
+            Description = string.Format(s, _carPart.GetCarPartName(), _color.GetColorName());
+        }
+
+        public void EndGame(IGameInfo gameInfo)
+        {
+            // Any part passes if body, rim or barrel has the colour.
+            if (_carPart == CarPart.Any)
+            {
+                // 5, 6 and 7 are the specification keys read for the three paintable parts.
+                var colorWithBody = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 5);
+                var colorWithRim = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 6);
+                var colorWithBarrel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 7);
+                Result = colorWithBody == _color || colorWithRim == _color || colorWithBarrel == _color ? 1 : 0;
+            }
+            else
+            {
+                var color =
+                    (DesignColorPart)
+                        CarSpecificationHelper.Get(gameInfo.CarId, (int)_carPart);
+                Result = color == _color ? 1 : 0;
+            }
+        }
+    }
+}
