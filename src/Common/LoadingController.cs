@@ -49,7 +49,7 @@ namespace Assets.Scripts.Common
         /// WaitForSeconds then divides back out. So at timeScale 0.5, 0.1f * 0.5 = 0.05 scaled
         /// seconds, which is 0.1 real seconds.
         /// </summary>
-        public static IEnumerator NavigateToAsync(string name, TimeSpan? delay)
+        public static IEnumerator NavigateToAsync(string name, TimeSpan? delay = null)
         {
             var timer = Stopwatch.StartNew();
             if (delay.HasValue)

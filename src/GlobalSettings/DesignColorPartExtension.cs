@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Assets.Scripts.Cars;
 using UnityEngine;
 
@@ -79,7 +80,7 @@ namespace Assets.Scripts.GlobalSettings
 		/// <summary>Получить цвет</summary>
 		/// <param name="colorKey">Начинается с 1. 0 - У машин с нулевыми цветами</param>
 		/// <returns> </returns>
-		public static Color GetColor(int colorKey)
+		public static Color GetColor(this int colorKey)
 		{
 			// Keys start at 1; a key of 0 or above 25 throws on the array access.
 			return Colors[colorKey - 1];
@@ -135,9 +136,18 @@ namespace Assets.Scripts.GlobalSettings
 			0.1f
 		};
 
-		public static float GetRatePrice(int colorKey)
+		public static float GetRatePrice(this int colorKey)
 		{
 			return RatePrice[colorKey - 1];
+		}
+
+		/// <summary>
+		/// Every graffiti offers the 25 DesignColorPart colours.
+		/// </summary>
+		public static DesignColorPart[] GetSupportColors(this int graffitiKey)
+		{
+			return Enum.GetValues(typeof(DesignColorPart)).Cast<DesignColorPart>()
+				.Where(c => c != DesignColorPart.None).ToArray();
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Assets.Scripts.Helper
     public static class AnimationtExtension
     {
         // no time scale
-        public static IEnumerator Play(this Animation animation, string clipName, bool useTimeScale, Action onComplete)
+        public static IEnumerator Play(this Animation animation, string clipName, bool useTimeScale, Action onComplete = null)
         {
             if (!useTimeScale)
             {

@@ -301,9 +301,9 @@ namespace Assets.Scripts.Menu
                 Configuration.Coins -= currentEditorDesignCar.Price;
 
                 PurchasesHelper.BuyCar(currentEditorDesignCar.CarId);
-                PurchasesHelper.BuyDetail(currentEditorDesignCar.CarId, (int)DetailType.Body, currentEditorDesignCar.BodyKey);
-                PurchasesHelper.BuyDetail(currentEditorDesignCar.CarId, (int)DetailType.Cabin, currentEditorDesignCar.CabinKey);
-                PurchasesHelper.BuyDetail(currentEditorDesignCar.CarId, (int)DetailType.Wheel, currentEditorDesignCar.WheelKey);
+                PurchasesHelper.BuyDetail(currentEditorDesignCar.CarId, (int)CarSpecificationsType.Body, currentEditorDesignCar.BodyKey);
+                PurchasesHelper.BuyDetail(currentEditorDesignCar.CarId, (int)CarSpecificationsType.Cabin, currentEditorDesignCar.CabinKey);
+                PurchasesHelper.BuyDetail(currentEditorDesignCar.CarId, (int)CarSpecificationsType.Wheel, currentEditorDesignCar.WheelKey);
 
                 GoogleMobileAnalytics.GoogleAnalyticsControl.Instance.LogEvent("Statistics", "BuyCar", "CarId=" + currentEditorDesignCar.CarId);
 

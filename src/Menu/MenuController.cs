@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Cars.CarCharacteristics;
 using Assets.Scripts.GlobalSettings;
-using Assets.Scripts.Graphics;
 using Assets.Scripts.Helper;
 using Assets.Scripts.Menu.MessageBox;
 using GoogleMobileAnalytics;

@@ -55,7 +55,7 @@ namespace Assets.Scripts.Menu.Races
             var scrollSnap = GetComponent<HorizontalScrollSnap>();
             // Taps during a swipe are ignored so a race is never started on a season that is still
             // sliding in.
-            if (scrollSnap.CurrentState != HorizontalScrollSnap.ScreenChangeState.Idle) return;
+            if (scrollSnap.CurrentState != ScrollState.None) return;
             // The current screen index is used as the season id, so carousel pages must be in
             // season order.
             if (!RaceSettings.IsOpenSeason(scrollSnap.CurrentScreen)) return;

@@ -1,0 +1,225 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Assets.Scripts.Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The Unity player's part: registers the scenes and prefabs, loads the first scene, then runs
+    /// one typed command a line from standard input, with one frame after each.
+    /// </summary>
+    public static class Program
+    {
+        private const int FramesPerSecond = 60;
+
+        public static void Main()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Console.OutputEncoding = Encoding.UTF8;
+            MenuScenes.Register();
+            GameScenes.Register();
+            Player.LoadScene("LoadingMenu");
+            Player.Frame();
+
+            string line;
+            while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#"))
+                    continue;
+                Console.WriteLine("> " + line.Trim());
+                try
+                {
+                    Run(words);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Exception: " + e);
+                }
+            }
+        }
+
+        private static void Run(string[] words)
+        {
+            switch (words[0])
+            {
+                case "tap":
+                    Tap(Find(words[1]));
+                    break;
+                case "key":
+                    Hold(ParseKey(words[1]), 0);
+                    break;
+                case "hold":
+                    Hold(ParseKey(words[1]), float.Parse(words[2]));
+                    break;
+                case "swipe":
+                    Swipe(words[1] == "left" ? -400 : 400);
+                    break;
+                case "wait":
+                    Wait(float.Parse(words[1]));
+                    break;
+                case "move":
+                    Move(Find(words[1]), float.Parse(words[2]), float.Parse(words[3]));
+                    break;
+                case "pause":
+                    Player.SendApplicationPause(true);
+                    Player.SendApplicationFocus(false);
+                    break;
+                case "resume":
+                    Player.SendApplicationFocus(true);
+                    Player.SendApplicationPause(false);
+                    break;
+                case "show":
+                    if (words.Length > 1)
+                        Show(Find(words[1]), "");
+                    else
+                        foreach (var root in Player.RootObjects.Where(o => o.activeSelf))
+                            Show(root, "");
+                    break;
+                case "quit":
+                    Application.Quit();
+                    return;
+                default:
+                    Console.WriteLine("Unknown command: " + words[0]);
+                    return;
+            }
+            Player.Frame();
+        }
+
+        /// <summary>
+        /// The active object at a hierarchy path such as Canvas/StartMenu/GameButton.
+        /// </summary>
+        private static GameObject Find(string path)
+        {
+            var names = path.Split('/');
+            var found = Player.RootObjects.FirstOrDefault(o => o.name == names[0] && o.activeInHierarchy);
+            foreach (var name in names.Skip(1))
+            {
+                if (found == null)
+                    break;
+                var parent = found.transform;
+                found = Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject)
+                    .FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+            }
+            if (found == null)
+                throw new ArgumentException("No active object at " + path);
+            return found;
+        }
+
+        private static KeyCode ParseKey(string name)
+        {
+            return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        }
+
+        private static void Wait(float seconds)
+        {
+            for (int i = 1; i < seconds * FramesPerSecond && !Player.QuitRequested; i++)
+                Player.Frame();
+        }
+
+        private static void Hold(KeyCode key, float seconds)
+        {
+            Input.SetKey(key, true);
+            Player.Frame();
+            Wait(seconds);
+            Input.SetKey(key, false);
+        }
+
+        /// <summary>
+        /// A click on a Button, on a ButtonController, or a mouse click over a ClickExtension.
+        /// </summary>
+        private static void Tap(GameObject target)
+        {
+            var button = target.GetComponent<Button>();
+            var controller = target.GetComponent<ButtonController>();
+            if (button != null)
+            {
+                if (button.interactable)
+                    button.onClick.Invoke();
+                else
+                    Console.WriteLine("Button not interactable: " + target.name);
+            }
+            else if (controller != null)
+            {
+                if (controller.IsEnabled && controller.IsVisible)
+                    controller.ActButtonClick();
+                else
+                    Console.WriteLine("Button disabled: " + target.name);
+            }
+            else
+            {
+                var handlers = target.GetComponents<IPointerEnterHandler>();
+                var data = new PointerEventData(EventSystem.current);
+                foreach (var handler in handlers)
+                    handler.OnPointerEnter(data);
+                Input.SetMouseButton(0, true);
+                Player.Frame();
+                Input.SetMouseButton(0, false);
+                foreach (var handler in target.GetComponents<IPointerExitHandler>())
+                    handler.OnPointerExit(data);
+            }
+        }
+
+        /// <summary>
+        /// A mouse drag across the screen over every swipe area.
+        /// </summary>
+        private static void Swipe(float distance)
+        {
+            var areas = UnityEngine.Object.FindObjectsOfType<SwipeManager>();
+            var data = new PointerEventData(EventSystem.current);
+            foreach (var area in areas)
+                area.OnPointerEnter(data);
+            Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f));
+            Input.SetMouseButton(0, true);
+            Player.Frame();
+            Input.SetMousePosition(new Vector3(Screen.width / 2f + distance, Screen.height / 2f));
+            Input.SetMouseButton(0, false);
+            Player.Frame();
+            foreach (var area in areas)
+                area.OnPointerExit(data);
+        }
+
+        /// <summary>
+        /// Places an object, as the physics engine would carry it there.
+        /// </summary>
+        private static void Move(GameObject target, float x, float y)
+        {
+            target.transform.position = new Vector3(x, y, target.transform.position.z);
+        }
+
+        private static void Show(GameObject go, string indent)
+        {
+            var line = new StringBuilder(indent + go.name);
+            foreach (var text in go.GetComponents<Text>())
+                line.Append(" text=\"" + text.text + "\"");
+            foreach (var image in go.GetComponents<Image>())
+                line.Append(" sprite=" + (image.sprite == null ? "none" : image.sprite.name)
+                            + (image.fillAmount < 1f ? " fill=" + image.fillAmount.ToString("0.###") : ""));
+            foreach (var toggle in go.GetComponents<Toggle>())
+                line.Append(" toggle=" + (toggle.isOn ? "on" : "off"));
+            foreach (var button in go.GetComponents<Button>().Where(b => !b.interactable))
+                line.Append(" (not interactable)");
+            foreach (var body in go.GetComponents<Rigidbody2D>())
+                line.Append(" position=" + body.transform.position + " velocity=" + body.velocity);
+            foreach (var behaviour in go.GetComponents<MonoBehaviour>())
+            {
+                string label;
+                if (GUI.Labels.TryGetValue(behaviour, out label))
+                    line.Append(" label=\"" + label + "\"");
+            }
+            Console.WriteLine(line);
+            for (int i = 0; i < go.transform.childCount; i++)
+            {
+                var child = go.transform.GetChild(i).gameObject;
+                if (child.activeSelf)
+                    Show(child, indent + "  ");
+            }
+        }
+    }
+}
