@@ -93,19 +93,22 @@ namespace Host
         }
 
         /// <summary>
-        /// The active object at a hierarchy path such as Canvas/StartMenu/GameButton.
+        /// The active object at a hierarchy path such as Canvas/StartMenu/GameButton; NAME[n] is
+        /// the n-th active child of that name, from 0.
         /// </summary>
         private static GameObject Find(string path)
         {
             var names = path.Split('/');
             var found = Player.RootObjects.FirstOrDefault(o => o.name == names[0] && o.activeInHierarchy);
-            foreach (var name in names.Skip(1))
+            foreach (var step in names.Skip(1))
             {
                 if (found == null)
                     break;
                 var parent = found.transform;
+                var name = step.Split('[')[0];
+                var index = step.Contains('[') ? int.Parse(step.Split('[', ']')[1]) : 0;
                 found = Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject)
-                    .FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+                    .Where(o => o.name == name && o.activeInHierarchy).Skip(index).FirstOrDefault();
             }
             if (found == null)
                 throw new ArgumentException("No active object at " + path);
@@ -196,11 +199,16 @@ namespace Host
         private static void Show(GameObject go, string indent)
         {
             var line = new StringBuilder(indent + go.name);
-            foreach (var text in go.GetComponents<Text>())
+            foreach (var text in go.GetComponents<Text>().Where(t => t.enabled))
                 line.Append(" text=\"" + text.text + "\"");
-            foreach (var image in go.GetComponents<Image>())
+            foreach (var image in go.GetComponents<Image>().Where(i => i.enabled))
                 line.Append(" sprite=" + (image.sprite == null ? "none" : image.sprite.name)
-                            + (image.fillAmount < 1f ? " fill=" + image.fillAmount.ToString("0.###") : ""));
+                            + (image.color != Color.white ? " color=" + image.color : ""));
+            var rect = go.transform as RectTransform;
+            if (rect != null && rect.sizeDelta != Vector2.zero)
+                line.Append(" size=" + rect.sizeDelta);
+            if (go.transform.localScale != Vector3.one)
+                line.Append(" scale=" + go.transform.localScale);
             foreach (var toggle in go.GetComponents<Toggle>())
                 line.Append(" toggle=" + (toggle.isOn ? "on" : "off"));
             foreach (var button in go.GetComponents<Button>().Where(b => !b.interactable))

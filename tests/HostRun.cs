@@ -1,0 +1,57 @@
+using System.Diagnostics;
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs the host program in a process of its own, with the save in a temporary file, feeding it
+    /// a script of commands; returns what it printed.
+    /// </summary>
+    public sealed class HostRun
+    {
+        public string SavePath { get; } = Path.GetTempFileName();
+
+        /// <summary>
+        /// Seeds the save as an earlier start would have left it (a value of the given kind: i, f or s).
+        /// </summary>
+        public HostRun With(string kind, string key, object value)
+        {
+            var lines = File.ReadAllLines(SavePath).Where(l => l.Split('\t')[1] != key)
+                .Append(kind + "\t" + key + "\t" + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+            File.WriteAllLines(SavePath, lines);
+            return this;
+        }
+
+        public string Run(params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = System.Text.Encoding.UTF8,
+                WorkingDirectory = AppContext.BaseDirectory
+            };
+            start.Environment["PLAYERPREFS_PATH"] = SavePath;
+            using var process = Process.Start(start);
+            var output = process.StandardOutput.ReadToEndAsync();
+            foreach (var command in commands.Append("quit"))
+                process.StandardInput.WriteLine(command);
+            process.StandardInput.Close();
+            Assert.True(process.WaitForExit(180000), "host did not end");
+            var text = output.Result;
+            Assert.DoesNotContain("Exception", text);
+            return text;
+        }
+
+        /// <summary>
+        /// What the host printed after the given command, up to the next command.
+        /// </summary>
+        public static string After(string output, string command)
+        {
+            var start = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
+            Assert.True(start >= 0, "no command " + command);
+            start += command.Length + 3;
+            var end = output.IndexOf("\n> ", start, StringComparison.Ordinal);
+            return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
+        }
+    }
+}
