@@ -204,6 +204,9 @@ namespace Host
             foreach (var image in go.GetComponents<Image>().Where(i => i.enabled))
                 line.Append(" sprite=" + (image.sprite == null ? "none" : image.sprite.name)
                             + (image.color != Color.white ? " color=" + image.color : ""));
+            foreach (var renderer in go.GetComponents<SpriteRenderer>())
+                line.Append(" renderer=" + (renderer.sprite == null ? "none" : renderer.sprite.name)
+                            + (renderer.color != Color.white ? " color=" + renderer.color : ""));
             var rect = go.transform as RectTransform;
             if (rect != null && rect.sizeDelta != Vector2.zero)
                 line.Append(" size=" + rect.sizeDelta);

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game {
             yield return new WaitForSeconds(LoadingTimeoutDelay);
 
             if (!IsLoading) {
-                yield return null;
+                yield break;
             }
 
             var stores = BaseMapController.StoresController.Stores.Where(s => s.IsBlocked);
