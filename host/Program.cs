@@ -217,7 +217,10 @@ namespace Host
             foreach (var button in go.GetComponents<Button>().Where(b => !b.interactable))
                 line.Append(" (not interactable)");
             foreach (var body in go.GetComponents<Rigidbody2D>())
-                line.Append(" position=" + body.transform.position + " velocity=" + body.velocity);
+                line.Append(" position=" + body.transform.position + " velocity=" + body.velocity
+                            + (body.angularVelocity != 0 ? " angularVelocity=" + body.angularVelocity.ToString("0.00") : ""));
+            foreach (var camera in go.GetComponents<Camera>())
+                line.Append(" camera=" + camera.transform.position);
             foreach (var behaviour in go.GetComponents<MonoBehaviour>())
             {
                 string label;

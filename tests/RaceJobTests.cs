@@ -1,0 +1,244 @@
+using System.Globalization;
+using Assets.Scripts;
+using Assets.Scripts.Cars;
+using Assets.Scripts.Game;
+using Assets.Scripts.GlobalSettings;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    public class RaceJobTests
+    {
+        private const string Store = "move Race(Clone)/Stores/Store_";
+        private const string End = "Canvas/PanelEndGame";
+
+        /// <summary>A fresh save with the car trainings done, so race info's Next starts the race.</summary>
+        private static HostRun Fresh()
+        {
+            var host = new HostRun();
+            foreach (var part in new[] { "Settings", "Color", "Graffiti" })
+                host.With("i", "IsCarUpdate" + part + "TrainingSuccess", 1);
+            return host.With("i", "IsCarChangeColorTrainingSuccess", 1);
+        }
+
+        /// <summary>From the start menu (or the races list) into race R of season 1, then the commands.</summary>
+        private static string[] Race(int race, bool fromStart, params IEnumerable<string>[] then)
+        {
+            var open = new[] { "tap Canvas/RacesMenu/Seasons/Season0/Race" + race, "wait 1", "tap Canvas/RaceInfoMenu/ButtonNext", "wait 8" };
+            return (fromStart ? new[] { "wait 3", "tap Canvas/StartMenu/GameButton", "wait 2" } : new string[0]).Concat(open)
+                .Concat(then.SelectMany(c => c)).ToArray();
+        }
+
+        private static string Saved(HostRun host, string key) =>
+            File.ReadAllLines(host.SavePath).Select(l => l.Split('\t')).Where(p => p[1] == key).Select(p => p[2]).FirstOrDefault();
+
+        private static byte SavedByte(HostRun host, string key, int index) => Convert.FromBase64String(Saved(host, key))[index];
+
+        private static string Progress(params byte[] first) => Convert.ToBase64String(first.Concat(new byte[12 - first.Length]).ToArray());
+
+        private static float Spin(string shown, string wheel)
+        {
+            var line = shown.Split('\n').Single(l => l.Contains(wheel + " "));
+            return line.Contains("angularVelocity=") ? float.Parse(line.Split("angularVelocity=")[1], CultureInfo.InvariantCulture) : 0f;
+        }
+
+        [Fact]
+        public void DrivePedalsSpinWheelsAndCamerasFollowWithinBounds()
+        {
+            var output = Fresh().With("i", "IsPipeLoadingTrainingSuccess", 1).Run(Race(0, true, new[] { "hold RightArrow 1",
+                "show Car(Clone)", "wait 1", "hold LeftArrow 1", "show Car(Clone)/WheelFront",
+                "move Car(Clone) 40 5", "wait 1", "show Race(Clone)/Cameras", "move Car(Clone) -10 -3", "wait 1", "show Race(Clone)/Cameras/Foreground" }));
+            string At(string command) => HostRun.After(output, command);
+
+            Assert.True(Spin(At("show Car(Clone)"), "WheelBack") < -0.5f && Spin(At("show Car(Clone)"), "WheelFront") < -0.5f);
+            Assert.True(Spin(At("show Car(Clone)/WheelFront"), "WheelFront") > 0.5f);
+            // Within CameraXMax 32 and CameraYMin..Max 0..3, each layer by its SmoothCamera factor.
+            Assert.Contains("Background camera=(16.00, 1.50, -10.00)\n  Foreground camera=(32.00, 3.00, -10.00)", At("show Race(Clone)/Cameras"));
+            Assert.Contains("camera=(0.00, 0.00, -10.00)", At("show Race(Clone)/Cameras/Foreground"));
+        }
+
+        [Fact]
+        public void PedalTorqueBrakingAndCoastingRules()
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
+            Configuration.ClearAll();
+            Configuration.Load();
+            Time.timeScale = 1f;
+            Player.Build(Host.CarPrefabs.Register);
+            var car = (GameObject)Object.Instantiate(Resources.Load("Data/Cars/Car_0/Car_GameModel"));
+            var pedal = new GameObject("Pedal").AddComponent<PedalLogic>();
+            pedal.Sprite = new GameObject("Sprite");
+            pedal.KeyCode = KeyCode.RightArrow;
+            var movement = car.GetComponent<CarMovement2D>();
+            var wheels = movement.Transmission.RigidbodyWheels;
+            void Frames(int n) { for (int i = 0; i < n; i++) Player.Frame(); }
+            try
+            {
+                // Pedal: 140 degrees a second up to 55. Full gas: at frame 31 the acceleration is -31 * 0.5 / 60 and eases the torque.
+                Input.SetKey(KeyCode.RightArrow, true);
+                Frames(12);
+                Assert.Equal(12 * 140f / 60f / 55f, pedal.Power, 3);
+                movement.PowerGas = 1f;
+                Frames(30);
+                var before = wheels.Select(w => w.angularVelocity).ToArray();
+                Frames(1);
+                for (int i = 0; i < wheels.Length; i++)
+                {
+                    var motor = -Mathf.SmoothStep(0, movement.Engine.MotorTorque * movement.Transmission.DistributionTorque[i] / 60f, 31 * 0.5f / 60f);
+                    Assert.Equal(motor / wheels[i].mass / 60f, wheels[i].angularVelocity - before[i], 4);
+                }
+
+                // Gas while rolling back locks the wheels; letting go frees them and the spin decays by 1.25 a frame.
+                movement.Body.GetComponent<Rigidbody2D>().velocity = new Vector2(-2f, 0f);
+                Frames(1);
+                Assert.All(wheels, w => Assert.Equal((RigidbodyConstraints2D.FreezeRotation, 0f), (w.constraints, w.angularVelocity)));
+                movement.PowerGas = 0f;
+                Frames(1);
+                wheels[0].angularVelocity = 10f;
+                Frames(1);
+                Assert.Equal((RigidbodyConstraints2D.None, 8f), (wheels[0].constraints, wheels[0].angularVelocity));
+            }
+            finally
+            {
+                Input.SetKey(KeyCode.RightArrow, false);
+                Object.Destroy(car);
+                Object.Destroy(pedal.gameObject);
+                Player.Frame();
+            }
+        }
+
+        [Fact]
+        public void LoadingReleasesStoresPipePushesDeadlyKillsAndLeavingEarlyKeepsRestBlocked()
+        {
+            // Race 1: pipe loading at x = -4, stores priced 1, 2, 3; zone 0 is a pipe, zone 1 a garage. Store 1 dies at 15 -2.
+            var full = Fresh().Run(Race(0, true, new[] { "move Car(Clone) -4 0", "wait 4", "move Car(Clone) 0 0", Store + "0 11.5 2",
+                Store + "1 15 -2", "wait 2", "show Race(Clone)/Stores", Store + "1 20 2", "wait 1", "show Canvas", Store + "2 20 2", "wait 3",
+                "show " + End + "/CoinsText" }));
+
+            Assert.Contains("Store_0 renderer=none position=(10.69, 2.00, 0.00) velocity=(0.00, 0.00)", HostRun.After(full, "show Race(Clone)/Stores"));
+            Assert.DoesNotContain("PanelEndGame", HostRun.After(full, "show Canvas"));
+            Assert.Contains("Delivered 2,", HostRun.After(full, "show " + End + "/CoinsText"));
+
+            // Out after 1.1 s: only store 0 was released; the blocked ones on a point neither count nor keep the race going.
+            var early = Fresh().Run(Race(0, true, new[] { "move Car(Clone) -4 0", "wait 1.1", "move Car(Clone) 0 0", "wait 1",
+                Store + "1 10 2", Store + "2 20 2", "wait 1", "show Canvas", Store + "0 30 2", "wait 3", "show " + End + "/CoinsText" }));
+
+            Assert.DoesNotContain("PanelEndGame", HostRun.After(early, "show Canvas"));
+            Assert.Contains("Delivered 1,", HostRun.After(early, "show " + End + "/CoinsText"));
+        }
+
+        [Fact]
+        public void ResultPaysAndSavesStarsAndCountersNeverLowerAndFailSavesNothing()
+        {
+            var host = Fresh();
+            host.Run("wait 3");
+            // Races 0 and 1 with all stars: 10 cups open race 3 (elevator, 3 stores, a global mission of 7 deliveries).
+            host.With("s", "RacesProgress_0", Progress(28, 28));
+            var won = host.Run(Race(3, true, new[] { "move Car(Clone) 4 0", "wait 4", Store + "0 30 2", Store + "1 30 2", Store + "2 30 2",
+                "wait 3", "show " + End, "tap " + End + "/NextButton", "wait 8", "show Canvas/Toolbar" }));
+
+            var panel = HostRun.After(won, "show " + End);
+            Assert.Equal("active active active inactive active", string.Join(" ", panel.Split("sprite=cup_").Skip(1).Select(s => s.Split('\n')[0])));
+            // 230 coins x all delivered to the last zone x (1 + missions 1 + 3/7 + 1), no day bonus.
+            Assert.Contains("CoinsText text=\"Delivered 3, time 06.9 s, coins 788\"\n  NextButton", panel);
+            Assert.Contains("Coins text=\"788\"\n  OpenCups text=\"14\"", HostRun.After(won, "show Canvas/Toolbar"));
+            Assert.Equal((20, 3), (SavedByte(host, "RacesProgress_0", 3), SavedByte(host, "RacesTaskValue_0", 3)));
+
+            // One store to zone 0 earns fewer stars: the saved ones stay. Then every store killed: fail, nothing saved.
+            var kill = new[] { Store + "1 15 -2", Store + "2 15 -2", "wait 5" };
+            var again = host.Run(Race(3, true, new[] { "move Car(Clone) 4 0", "wait 4", Store + "0 10 2" }, kill,
+                new[] { "show " + End + "/CoinsText", "tap " + End + "/NextButton", "wait 8" }, Race(3, false,
+                    new[] { "move Car(Clone) 4 0", "wait 4", Store + "0 15 -2" }, kill, new[] { "show " + End, "key Escape", "wait 8",
+                        "show Canvas/RacesMenu/Pagination" })));
+
+            var coins = int.Parse(HostRun.After(again, "show " + End + "/CoinsText").Split("coins ")[1].Split('"')[0]);
+            Assert.Equal((788 + coins).ToString(), Saved(host, "Coins"));
+            Assert.Equal((20, 4), (SavedByte(host, "RacesProgress_0", 3), SavedByte(host, "RacesTaskValue_0", 3)));
+            Assert.Contains("CoinsText text=\"Cargo not delivered\"\n  MenuButton", HostRun.After(again, "show " + End));
+            Assert.Contains("Page0 toggle=on", HostRun.After(again, "show Canvas/RacesMenu/Pagination"));
+        }
+
+        [Fact]
+        public void PauseResumeRestartTakesFuelLeaveAndDryRestartGoesToMenu()
+        {
+            var host = Fresh();
+            var output = host.Run(Race(0, true, new[] { "move Car(Clone) -4 0", "wait 4", Store + "0 11.5 2", "tap Canvas/ButtonPause",
+                "wait 2", "show Race(Clone)/Stores/Store_0", "tap Canvas/PausePanel/ResumeButton", "wait 1", "key Escape", "show Canvas/PausePanel/Title", "key Escape", "wait 2", "show Race(Clone)/Stores", "pause",
+                "show Canvas/PausePanel/ResumeButton", "resume", "tap Canvas/PausePanel/RestartButton", "wait 8", "show Race(Clone)/Stores[0]",
+                "key Escape", "tap Canvas/PausePanel/MenuButton", "wait 8", "show Canvas/RacesMenu/Pagination" }));
+            string At(string command) => HostRun.After(output, command);
+
+            // Stopped, the pipe does not push the store; resumed, it does.
+            Assert.Contains("position=(11.50, 2.00, 0.00)", At("show Race(Clone)/Stores/Store_0"));
+            Assert.Contains("Title text=\"Pause\"", At("show Canvas/PausePanel/Title"));
+            Assert.Contains("Store_0 renderer=none position=(10.69, 2.00, 0.00)", At("show Race(Clone)/Stores"));
+            Assert.Contains("ResumeButton", At("show Canvas/PausePanel/ResumeButton"));
+            Assert.Contains("Store_0 renderer=none position=(-4.90, 2.60, 0.00)", At("show Race(Clone)/Stores[0]"));
+            Assert.Contains("Page0 toggle=on", At("show Canvas/RacesMenu/Pagination"));
+            Assert.Equal("924", Saved(host, "PetrolValue")); // car 0 uses 38 a race: the start and the restart
+
+            host.With("f", "PetrolValue", 60).With("f", "OldDateSetPetrolValue", (DateTime.Now - Constans.StartDate).TotalSeconds);
+            var dry = host.Run(Race(0, true, new[] { "key Escape", "tap Canvas/PausePanel/RestartButton", "wait 8", "show Canvas/Toolbar/CanisterButton" }));
+            Assert.Contains("Level size=(0.00, 2.20)", HostRun.After(dry, "show Canvas/Toolbar/CanisterButton"));
+            Assert.Equal("22", Saved(host, "PetrolValue"));
+        }
+
+        [Fact]
+        public void TrainingHintsShowUntilARaceWithADelivery()
+        {
+            var host = Fresh();
+            var pipe = host.Run(Race(0, true, new[] { "show Canvas/Arrows", "hold RightArrow 1", "show Car(Clone)/WheelBack",
+                "move Car(Clone) -4 0", "wait 1", "hold RightArrow 0.5", "show Car(Clone)/WheelFront", "wait 3", "show Canvas/Arrows/ForwardArrow",
+                "move Car(Clone) 0 0", "wait 2", "show Canvas", "show Race(Clone)/PipeUnloadingTraining", Store + "0 10 2", Store + "1 10 2",
+                Store + "2 10 2", "wait 3", "tap " + End + "/NextButton", "wait 8" }, Race(0, false, new[] { "show Race(Clone)", "show Canvas/Arrows[0]" })));
+            string At(string command) => HostRun.After(pipe, command);
+
+            // The back arrow and a disabled gas pedal until loading; its end shows the forward arrow until the car drives on.
+            Assert.Contains("BackArrow", At("show Canvas/Arrows"));
+            Assert.Equal(0f, Spin(At("show Car(Clone)/WheelBack"), "WheelBack"));
+            Assert.True(Spin(At("show Car(Clone)/WheelFront"), "WheelFront") < 0f);
+            Assert.Contains("ForwardArrow", At("show Canvas/Arrows/ForwardArrow"));
+            Assert.DoesNotContain("Arrow ", At("show Canvas"));
+            Assert.Contains("color=RGBA(1.000, 1.000, 1.000, 0.986)", At("show Race(Clone)/PipeUnloadingTraining"));
+            Assert.DoesNotContain("Training", At("show Race(Clone)"));
+            Assert.DoesNotContain("Arrow ", At("show Canvas/Arrows[0]"));
+            Assert.Equal(("1", "1"), (Saved(host, "IsPipeLoadingTrainingSuccess"), Saved(host, "IsPipeUnloadingTrainingSuccess")));
+
+            // Race 1: elevator loading and intermediate unloading hints; a race with no delivery passes no lesson.
+            host.With("s", "RacesProgress_0", Progress(28));
+            var elevator = host.Run(Race(1, true, new[] { "show Race(Clone)/ElevatorTraining", "move Car(Clone) 4 0", "wait 6", "move Car(Clone) 10 0", "wait 1", "show Race(Clone)/PipeIntermediaryTraining", Store + "0 11.5 2",
+                "wait 1", "show Canvas/Arrows/BackArrow" }, Enumerable.Range(0, 4).Select(i => Store + i + " 15 -2"), new[] { "wait 3" }));
+
+            Assert.Contains("Hand", HostRun.After(elevator, "show Race(Clone)/ElevatorTraining"));
+            Assert.Contains("renderer=none color=", HostRun.After(elevator, "show Race(Clone)/PipeIntermediaryTraining"));
+            Assert.Contains("BackArrow", HostRun.After(elevator, "show Canvas/Arrows/BackArrow"));
+            Assert.Equal((null, null), (Saved(host, "IsElevatorLoadingTrainingSuccess"), Saved(host, "IsIntermediateUnloadingTrainingSuccess")));
+        }
+
+        [Fact]
+        public void RaceCarWearsTheSavedDesign()
+        {
+            var host = Fresh();
+            host.Run("wait 3");
+            // Car 0's seeded look (body 8, cabin 0, wheels 8) with graffiti 2 in colour 4.
+            host.With("s", "Car_0", Convert.ToBase64String(new byte[] { 0, 0, 0, 0, 0, 8, 0, 8, 2, 4 }));
+            var output = host.Run(Race(0, true, new[] { "show Car(Clone)/Body" }));
+            Assert.Contains("Graffiti renderer=none color=" + DesignColorPart.Color4.GetColor(), HostRun.After(output, "show Car(Clone)/Body"));
+
+            // The data ships no part sprites (DESIGN.md); given some, the parts take them by the saved keys.
+            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
+            Configuration.ClearAll();
+            Configuration.Load();
+            Player.Build(Host.CarPrefabs.Register);
+            Resources.Register("Cars/Car_0/Body_8", new Sprite { name = "Body_8" });
+            Resources.Register("Cars/Car_0/Wheel_8", new Sprite { name = "Wheel_8" });
+            var car = (GameObject)Object.Instantiate(Resources.Load("Data/Cars/Car_0/Car_GameModel"));
+            var design = car.GetComponent<GameDesignCar>();
+            design.Init();
+            Object.Destroy(car);
+            Assert.Equal(("Body_8", "Wheel_8", "Wheel_8"), (design.Body.sprite.name, design.Wheels[0].sprite.name, design.Wheels[1].sprite.name));
+            Assert.Null(design.Cabin.sprite);
+        }
+    }
+}
