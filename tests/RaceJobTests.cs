@@ -180,8 +180,11 @@ namespace Tests
 
             host.With("f", "PetrolValue", 60).With("f", "OldDateSetPetrolValue", (DateTime.Now - Constans.StartDate).TotalSeconds);
             var dry = host.Run(Race(0, true, new[] { "key Escape", "tap Canvas/PausePanel/RestartButton", "wait 8", "show Canvas/Toolbar/CanisterButton" }));
-            Assert.Contains("Level size=(0.00, 2.20)", HostRun.After(dry, "show Canvas/Toolbar/CanisterButton"));
-            Assert.Equal("22", Saved(host, "PetrolValue"));
+            // The saved stamp keeps 32 s steps, so up to about 1 unit of offline refill may come in.
+            var fuel = float.Parse(Saved(host, "PetrolValue"), System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange(fuel, 22f, 23.1f);
+            Assert.Contains("Level size=(0.00, " + (fuel / 10).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")",
+                HostRun.After(dry, "show Canvas/Toolbar/CanisterButton"));
         }
 
         [Fact]

@@ -83,6 +83,7 @@ namespace Assets.Scripts.Menu.Races
         private void OnChangeLanguage(LanguageManager languageManager)
         {
             NeedCupsText.text = languageManager.GetTextValue("MapsMenu.NeedCups") + " " + NeedCups;
+            Start();
         }
 
         #endregion
