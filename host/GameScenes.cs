@@ -33,8 +33,8 @@ namespace Host
         {
             MainCamera();
             Make("LoadingController", (Transform)null, typeof(LoadingController)).GetComponent<LoadingController>().LoadingScene = LoadingScene.Game;
-            var canvas = Ui("Canvas", null);
-            Ui("LoadingText", canvas, typeof(Text)).GetComponent<Text>().text = "Loading...";
+            var canvas = UI("Canvas", null);
+            UI("LoadingText", canvas, typeof(Text)).GetComponent<Text>().text = "Loading...";
             Music();
         }
 
@@ -46,29 +46,29 @@ namespace Host
             // Created before the other scripts: its Awake loads the configuration and instantiates the car and the race.
             var game = Make("GameController", (Transform)null, typeof(GameController)).GetComponent<GameController>();
 
-            var canvas = Ui("Canvas", null, typeof(GameUIController));
+            var canvas = UI("Canvas", null, typeof(GameUIController));
             Clip(canvas, "GameMenuBeginAnimation", 0.5f);
             Clip(canvas, "GameMenuEndAnimation", 0.5f);
             var ui = canvas.GetComponent<GameUIController>();
-            var pause = Ui("ButtonPause", canvas, typeof(Image), typeof(Button)).At(5.8f, 3.2f);
+            var pause = UI("ButtonPause", canvas, typeof(Image), typeof(Button)).At(5.8f, 3.2f);
             Tap(pause, ui, "OnPause");
 
-            var pausePanel = Ui("PausePanel", canvas, typeof(Image));
-            Ui("Title", pausePanel, typeof(Text)).GetComponent<Text>().text = "Pause";
-            Tap(Ui("ResumeButton", pausePanel, typeof(Image), typeof(Button)), ui, "OnResume");
-            Tap(Ui("RestartButton", pausePanel, typeof(Image), typeof(Button)), ui, "OnRestart");
-            Tap(Ui("MenuButton", pausePanel, typeof(Image), typeof(Button)), ui, "OnGoBack");
+            var pausePanel = UI("PausePanel", canvas, typeof(Image));
+            UI("Title", pausePanel, typeof(Text)).GetComponent<Text>().text = "Pause";
+            Tap(UI("ResumeButton", pausePanel, typeof(Image), typeof(Button)), ui, "OnResume");
+            Tap(UI("RestartButton", pausePanel, typeof(Image), typeof(Button)), ui, "OnRestart");
+            Tap(UI("MenuButton", pausePanel, typeof(Image), typeof(Button)), ui, "OnGoBack");
 
-            var endPanel = Ui("PanelEndGame", canvas, typeof(Image), typeof(PanelEndGame));
+            var endPanel = UI("PanelEndGame", canvas, typeof(Image), typeof(PanelEndGame));
             var end = endPanel.GetComponent<PanelEndGame>();
-            var cups = Ui("Cups", endPanel);
-            end.Cups = Enumerable.Range(0, 5).Select(i => Ui("Cup_" + i, cups, typeof(Image)).GetComponent<Image>()).ToArray();
-            var missions = Ui("Missions", endPanel);
-            end.MissionDescription = Enumerable.Range(0, 3).Select(i => Ui("Mission_" + i, missions, typeof(Text)).GetComponent<Text>()).ToArray();
-            end.CoinsText = Ui("CoinsText", endPanel, typeof(Text)).GetComponent<Text>();
-            end.NextButton = Tap(Ui("NextButton", endPanel, typeof(Image), typeof(Button)), ui, "SaveResultAndNext");
-            end.OnMenuButton = Tap(Ui("MenuButton", endPanel, typeof(Image), typeof(Button)), ui, "OnGoBack");
-            Tap(Ui("RestartButton", endPanel, typeof(Image), typeof(Button)), ui, "OnRestart");
+            var cups = UI("Cups", endPanel);
+            end.Cups = Enumerable.Range(0, 5).Select(i => UI("Cup_" + i, cups, typeof(Image)).GetComponent<Image>()).ToArray();
+            var missions = UI("Missions", endPanel);
+            end.MissionDescription = Enumerable.Range(0, 3).Select(i => UI("Mission_" + i, missions, typeof(Text)).GetComponent<Text>()).ToArray();
+            end.CoinsText = UI("CoinsText", endPanel, typeof(Text)).GetComponent<Text>();
+            end.NextButton = Tap(UI("NextButton", endPanel, typeof(Image), typeof(Button)), ui, "SaveResultAndNext");
+            end.OnMenuButton = Tap(UI("MenuButton", endPanel, typeof(Image), typeof(Button)), ui, "OnGoBack");
+            Tap(UI("RestartButton", endPanel, typeof(Image), typeof(Button)), ui, "OnRestart");
             end.SpriteInactive = NamedSprite("cup_inactive");
             end.SpriteActive = NamedSprite("cup_active");
             ui.ButtonPause = pause.GetComponent<Button>();
@@ -76,10 +76,10 @@ namespace Host
             ui.PanelEndGame = end;
 
             // The pedal arrows of the trainings, faded in and out; the blink animation runs while one shows.
-            var arrows = Ui("Arrows", canvas);
+            var arrows = UI("Arrows", canvas);
             Clip(arrows, "ArrowBlink", 1f);
-            var backArrow = Ui("BackArrow", arrows, typeof(Image), typeof(TrainingItemImage)).At(-5.8f, -2f);
-            var forwardArrow = Ui("ForwardArrow", arrows, typeof(Image), typeof(TrainingItemImage)).At(5.8f, -2f);
+            var backArrow = UI("BackArrow", arrows, typeof(Image), typeof(TrainingItemImage)).At(-5.8f, -2f);
+            var forwardArrow = UI("ForwardArrow", arrows, typeof(Image), typeof(TrainingItemImage)).At(5.8f, -2f);
 
             // Placed by GameController.Start below the pause button (gas) and mirrored (brake).
             var pedals = Make("Pedals", (Transform)null);
@@ -147,19 +147,6 @@ namespace Host
         }
 
         #region Shared helpers (also used by RacePrefabs and CarPrefabs)
-
-        /// <summary>
-        /// A UI object (RectTransform) under parent.
-        /// </summary>
-        internal static GameObject Ui(string name, GameObject parent, params System.Type[] components)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            if (parent != null)
-                go.transform.SetParent(parent.transform, false);
-            foreach (var type in components)
-                go.AddComponent(type);
-            return go;
-        }
 
         internal static GameObject At(this GameObject go, float x, float y)
         {

@@ -11,6 +11,7 @@ using Assets.Scripts.Menu.CarMenu;
 using SmartLocalization.Editor;
 using UnityEngine;
 using UnityEngine.UI;
+using static Host.Build;
 using static Host.MenuScenes;
 
 namespace Host

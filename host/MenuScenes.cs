@@ -35,6 +35,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Host.Build;
 
 namespace Host
 {
@@ -380,18 +381,6 @@ namespace Host
         #endregion
 
         #region Helpers
-
-        /// <summary>A UI object (RectTransform) with components whose UnityEvent fields are made, as deserializing would.</summary>
-        internal static GameObject UI(string name, GameObject parent, params Type[] components)
-        {
-            var go = Build.Make(name, parent, new[] { typeof(RectTransform) }.Concat(components).ToArray());
-            foreach (var component in go.GetComponents<Component>())
-                for (var type = component.GetType(); type != null && type != typeof(Component); type = type.BaseType)
-                    foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(component) == null)
-                            f.SetValue(component, Activator.CreateInstance(f.FieldType));
-            return go;
-        }
 
         internal static T C<T>(string name, GameObject parent, params Type[] more) where T : Component
         {
