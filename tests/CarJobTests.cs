@@ -24,11 +24,6 @@ namespace Tests
             return (host, output);
         }
 
-        private static string Saved(HostRun host, string key)
-        {
-            return File.ReadAllLines(host.SavePath).Select(l => l.Split('\t')).Single(p => p[1] == key)[2];
-        }
-
         private static string Coins(int coins)
         {
             return "Coins text=\"" + coins.CoinsToString() + "\"";
@@ -57,9 +52,9 @@ namespace Tests
             Assert.Contains("BuyCoinsMenu", HostRun.After(output, "show Canvas/MessageBox"));
             Assert.Contains(Coins(500), HostRun.After(output, "show Canvas/Toolbar/CoinsButton"));
             Assert.Contains("Deact", HostRun.After(output, "show " + Menu + "/NextButton"));
-            Assert.Equal("1", Saved(host, "CurrentCarId"));
+            Assert.Equal("1", host.Saved("CurrentCarId"));
             // Car 1 and its body, cabin and wheel (colour 11): 3072 and 3072 + 1 + type * 256 + 11.
-            Assert.EndsWith("\u0c00\u110c\u120c\u130c", Saved(host, "Purchases"));
+            Assert.EndsWith("\u0c00\u110c\u120c\u130c", host.Saved("Purchases"));
         }
 
         [Fact]
@@ -78,7 +73,7 @@ namespace Tests
             Assert.Contains("PreviousButton\n      Deact\n    NextButton\n      Deact", cars);
             Assert.Contains("ButtonNext\n    Deact", cars);
             Assert.Contains("Act", HostRun.After(output, "show Canvas/CarsMenu/ButtonNext"));
-            Assert.Equal("3", Saved(host, "CurrentCarId"));
+            Assert.Equal("3", host.Saved("CurrentCarId"));
         }
 
         [Fact]
@@ -102,8 +97,8 @@ namespace Tests
             Assert.Contains("BuyCoinsMenu", HostRun.After(output, "show Canvas/MessageBox"));
             Assert.Contains("OkButton", HostRun.After(output, "show Canvas/MessageBox/FunctionalInDesign"));
             Assert.Contains("UpdateCharacteristicButton\n    Act\n  UpdateDesignButton", HostRun.After(output, "show " + Menu));
-            Assert.Equal(new byte[] { 5, 0, 0, 0, 0 }, Convert.FromBase64String(Saved(host, "Car_0")).Take(5));
-            Assert.Equal("50", Saved(host, "Coins"));
+            Assert.Equal(new byte[] { 5, 0, 0, 0, 0 }, Convert.FromBase64String(host.Saved("Car_0")).Take(5));
+            Assert.Equal("50", host.Saved("Coins"));
         }
 
         [Fact]
@@ -126,9 +121,9 @@ namespace Tests
             Assert.Contains("BuyCoinsMenu", HostRun.After(output, "show Canvas/MessageBox"));
             // Wheel colours 1, 7, 8, 10, 21, 23, 25: the owned 21 is applied.
             Assert.Contains("Selected", HostRun.After(output, "show Canvas/CarsMenu/CarDesign/PaletteParts").Split("DesignColorPartItem(Clone)\n")[5]);
-            Assert.Equal(new byte[] { 1, 0, 21 }, Convert.FromBase64String(Saved(host, "Car_0")).Skip(5).Take(3));
-            Assert.Equal("50", Saved(host, "Coins"));
-            Assert.Equal("1", Saved(host, "IsCarChangeColorTrainingSuccess"));
+            Assert.Equal(new byte[] { 1, 0, 21 }, Convert.FromBase64String(host.Saved("Car_0")).Skip(5).Take(3));
+            Assert.Equal("50", host.Saved("Coins"));
+            Assert.Equal("1", host.Saved("IsCarChangeColorTrainingSuccess"));
         }
 
         [Fact]
@@ -152,16 +147,15 @@ namespace Tests
             Assert.Contains("Selected", HostRun.After(output, "show Canvas/CarsMenu/CarGraffiti/ColorsPanel/Viewport/PaletteColors")
                 .Split("DesignColorPartItem(Clone)\n")[4]);
             Assert.DoesNotContain("ColorsPanel", HostRun.After(output, "show Canvas/CarsMenu"));
-            Assert.Equal(new byte[] { 0, 0 }, Convert.FromBase64String(Saved(host, "Car_0")).Skip(8));
-            Assert.Equal("50", Saved(host, "Coins"));
-            Assert.Contains('\u0803', Saved(host, "Purchases"));
+            Assert.Equal(new byte[] { 0, 0 }, Convert.FromBase64String(host.Saved("Car_0")).Skip(8));
+            Assert.Equal("50", host.Saved("Coins"));
+            Assert.Contains('\u0803', host.Saved("Purchases"));
         }
 
         [Fact]
         public void RaceCarEngineFollowsUpgradeStep()
         {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
+            InProcess.FreshSave();
             ((IDictionary)typeof(CarSpecificationHelper).GetField("_cacheCarSpecification", BindingFlags.NonPublic | BindingFlags.Static)
                 .GetValue(null)).Clear();
             Configuration.Load();

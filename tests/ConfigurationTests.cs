@@ -14,8 +14,7 @@ namespace Tests
     {
         public ConfigurationTests()
         {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
+            InProcess.FreshSave();
         }
 
         [Fact]

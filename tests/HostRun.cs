@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using Assets.Scripts;
 
 namespace Tests
 {
@@ -19,6 +20,14 @@ namespace Tests
                 .Append(kind + "\t" + key + "\t" + Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
             File.WriteAllLines(SavePath, lines);
             return this;
+        }
+
+        /// <summary>
+        /// A value as the host left it in the save (null when absent).
+        /// </summary>
+        public string Saved(string key)
+        {
+            return File.ReadAllLines(SavePath).Select(l => l.Split('\t')).Where(p => p[1] == key).Select(p => p[2]).FirstOrDefault();
         }
 
         public string Run(params string[] commands)
@@ -52,6 +61,18 @@ namespace Tests
             start += command.Length + 3;
             var end = output.IndexOf("\n> ", start, StringComparison.Ordinal);
             return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
+        }
+    }
+
+    /// <summary>
+    /// For rule tests that call the scripts in this process: a new empty save.
+    /// </summary>
+    public static class InProcess
+    {
+        public static void FreshSave()
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
+            Configuration.ClearAll();
         }
     }
 }

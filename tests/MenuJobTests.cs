@@ -13,12 +13,6 @@ namespace Tests
 
         private static int Today => (int)(DateTime.Now - Constans.StartDate).TotalDays;
 
-        private static void FreshSave()
-        {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
-        }
-
         [Fact]
         public void FirstStartShowsStartMenuWithEmptyToolbarAndSecondStartKeepsSave()
         {
@@ -63,7 +57,7 @@ namespace Tests
         [Fact]
         public void DayBonusPercentFollowsStreakCappedAtLastDay()
         {
-            FreshSave();
+            InProcess.FreshSave();
             // The race result multiplies coins by (100 + bonus) / 100.
             Assert.Equal(0f, DayBonusSettings.GetBonusByDay());
             Configuration.CountDayBonus = 9;
@@ -73,7 +67,7 @@ namespace Tests
         [Fact]
         public void RateUsAfterSixRacesGivesCoinsOnceAndLaterOnlyCloses()
         {
-            FreshSave();
+            InProcess.FreshSave();
             var console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
@@ -162,7 +156,7 @@ namespace Tests
             Assert.Contains(">>>OnNavigateRace raceId=7 seasonId=0", output);
             Assert.Contains("i\tCurrentSeasonId\t0", File.ReadAllText(host.SavePath));
 
-            FreshSave();
+            InProcess.FreshSave();
             Configuration.Load();
             var info = HostRun.After(output, "show Canvas/RaceInfoMenu");
             Assert.Contains("ScrollBackground sprite=ScrollBackground_1", info);
@@ -185,7 +179,7 @@ namespace Tests
             var race = host.Run("wait 5", "tap Canvas/StartMenu/GameButton", "wait 2",
                 $"tap {R}Season0/Race0", "wait 2", "tap Canvas/RaceInfoMenu/ButtonNext", "wait 9", "show");
 
-            FreshSave();
+            InProcess.FreshSave();
             Configuration.Load();
             var use = (int)GlobalCarCharacteristics.GetCharacteristic(0).FuelConsumption.GetNormalValue(0, 5);
             Assert.Contains("f\tPetrolValue\t" + (1000 - use) + "\n", File.ReadAllText(host.SavePath));
@@ -237,7 +231,7 @@ namespace Tests
         [Fact]
         public void MusicPlaysMenuThenGameNotRestartedBySameStateAndStopsWhenMuted()
         {
-            FreshSave();
+            InProcess.FreshSave();
             AudioClip menu = AudioClip.Create("Menu", 1, 1, 1, false), game = AudioClip.Create("Game", 1, 1, 1, false);
             GameObject kept = null;
             Action<AudioState> scene = state => Player.Build(() =>

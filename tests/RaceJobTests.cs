@@ -30,10 +30,7 @@ namespace Tests
                 .Concat(then.SelectMany(c => c)).ToArray();
         }
 
-        private static string Saved(HostRun host, string key) =>
-            File.ReadAllLines(host.SavePath).Select(l => l.Split('\t')).Where(p => p[1] == key).Select(p => p[2]).FirstOrDefault();
-
-        private static byte SavedByte(HostRun host, string key, int index) => Convert.FromBase64String(Saved(host, key))[index];
+        private static byte SavedByte(HostRun host, string key, int index) => Convert.FromBase64String(host.Saved(key))[index];
 
         private static string Progress(params byte[] first) => Convert.ToBase64String(first.Concat(new byte[12 - first.Length]).ToArray());
 
@@ -61,8 +58,7 @@ namespace Tests
         [Fact]
         public void PedalTorqueBrakingAndCoastingRules()
         {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
+            InProcess.FreshSave();
             Configuration.Load();
             Time.timeScale = 1f;
             Player.Build(Host.CarPrefabs.Register);
@@ -153,7 +149,7 @@ namespace Tests
                         "show Canvas/RacesMenu/Pagination" })));
 
             var coins = int.Parse(HostRun.After(again, "show " + End + "/CoinsText").Split("coins ")[1].Split('"')[0]);
-            Assert.Equal((788 + coins).ToString(), Saved(host, "Coins"));
+            Assert.Equal((788 + coins).ToString(), host.Saved("Coins"));
             Assert.Equal((20, 4), (SavedByte(host, "RacesProgress_0", 3), SavedByte(host, "RacesTaskValue_0", 3)));
             Assert.Contains("CoinsText text=\"Cargo not delivered\"\n  MenuButton", HostRun.After(again, "show " + End));
             Assert.Contains("Page0 toggle=on", HostRun.After(again, "show Canvas/RacesMenu/Pagination"));
@@ -176,12 +172,12 @@ namespace Tests
             Assert.Contains("ResumeButton", At("show Canvas/PausePanel/ResumeButton"));
             Assert.Contains("Store_0 renderer=none position=(-4.90, 2.60, 0.00)", At("show Race(Clone)/Stores[0]"));
             Assert.Contains("Page0 toggle=on", At("show Canvas/RacesMenu/Pagination"));
-            Assert.Equal("924", Saved(host, "PetrolValue")); // car 0 uses 38 a race: the start and the restart
+            Assert.Equal("924", host.Saved("PetrolValue")); // car 0 uses 38 a race: the start and the restart
 
             host.With("f", "PetrolValue", 60).With("f", "OldDateSetPetrolValue", (DateTime.Now - Constans.StartDate).TotalSeconds);
             var dry = host.Run(Race(0, true, new[] { "key Escape", "tap Canvas/PausePanel/RestartButton", "wait 8", "show Canvas/Toolbar/CanisterButton" }));
             // The saved stamp keeps 32 s steps, so up to about 1 unit of offline refill may come in.
-            var fuel = float.Parse(Saved(host, "PetrolValue"), System.Globalization.CultureInfo.InvariantCulture);
+            var fuel = float.Parse(host.Saved("PetrolValue"), System.Globalization.CultureInfo.InvariantCulture);
             Assert.InRange(fuel, 22f, 23.1f);
             Assert.Contains("Level size=(0.00, " + (fuel / 10).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")",
                 HostRun.After(dry, "show Canvas/Toolbar/CanisterButton"));
@@ -206,7 +202,7 @@ namespace Tests
             Assert.Contains("color=RGBA(1.000, 1.000, 1.000, 0.986)", At("show Race(Clone)/PipeUnloadingTraining"));
             Assert.DoesNotContain("Training", At("show Race(Clone)"));
             Assert.DoesNotContain("Arrow ", At("show Canvas/Arrows[0]"));
-            Assert.Equal(("1", "1"), (Saved(host, "IsPipeLoadingTrainingSuccess"), Saved(host, "IsPipeUnloadingTrainingSuccess")));
+            Assert.Equal(("1", "1"), (host.Saved("IsPipeLoadingTrainingSuccess"), host.Saved("IsPipeUnloadingTrainingSuccess")));
 
             // Race 1: elevator loading and intermediate unloading hints; a race with no delivery passes no lesson.
             host.With("s", "RacesProgress_0", Progress(28));
@@ -216,7 +212,7 @@ namespace Tests
             Assert.Contains("Hand", HostRun.After(elevator, "show Race(Clone)/ElevatorTraining"));
             Assert.Contains("renderer=none color=", HostRun.After(elevator, "show Race(Clone)/PipeIntermediaryTraining"));
             Assert.Contains("BackArrow", HostRun.After(elevator, "show Canvas/Arrows/BackArrow"));
-            Assert.Equal((null, null), (Saved(host, "IsElevatorLoadingTrainingSuccess"), Saved(host, "IsIntermediateUnloadingTrainingSuccess")));
+            Assert.Equal((null, null), (host.Saved("IsElevatorLoadingTrainingSuccess"), host.Saved("IsIntermediateUnloadingTrainingSuccess")));
         }
 
         [Fact]
@@ -230,8 +226,7 @@ namespace Tests
             Assert.Contains("Graffiti renderer=none color=" + DesignColorPart.Color4.GetColor(), HostRun.After(output, "show Car(Clone)/Body"));
 
             // The data ships no part sprites (DESIGN.md); given some, the parts take them by the saved keys.
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
+            InProcess.FreshSave();
             Configuration.Load();
             Player.Build(Host.CarPrefabs.Register);
             Resources.Register("Cars/Car_0/Body_8", new Sprite { name = "Body_8" });

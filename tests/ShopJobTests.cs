@@ -94,8 +94,7 @@ namespace Tests
         [Fact]
         public void PaidStoreAnswerAddsPackCoinsAndOpensBoughtSeasons()
         {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
+            InProcess.FreshSave();
             Host.MenuScenes.Register();
             Player.RegisterScene("Empty", () => { });
             Player.LoadScene("Menu");
@@ -128,8 +127,7 @@ namespace Tests
         [Fact]
         public void PetrolRisesTenEveryFiveMinutesAndOfflineCreditStopsAtFull()
         {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-            Configuration.ClearAll();
+            InProcess.FreshSave();
             Time.timeScale = 1f;
             Configuration.PetrolValue = 500;
             Configuration.OldDateSetPetrolValue = (float)Stamp(0);
