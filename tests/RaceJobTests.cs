@@ -176,9 +176,9 @@ namespace Tests
 
             host.With("f", "PetrolValue", 60).With("f", "OldDateSetPetrolValue", (DateTime.Now - Constans.StartDate).TotalSeconds);
             var dry = host.Run(Race(0, true, new[] { "key Escape", "tap Canvas/PausePanel/RestartButton", "wait 8", "show Canvas/Toolbar/CanisterButton" }));
-            // The saved stamp keeps 32 s steps, so up to about 1 unit of offline refill may come in.
+            // The saved stamp and the clock keep 32 s steps, so the offline refill may be about 1 unit either way.
             var fuel = float.Parse(host.Saved("PetrolValue"), System.Globalization.CultureInfo.InvariantCulture);
-            Assert.InRange(fuel, 22f, 23.1f);
+            Assert.InRange(fuel, 20.9f, 23.1f);
             Assert.Contains("Level size=(0.00, " + (fuel / 10).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")",
                 HostRun.After(dry, "show Canvas/Toolbar/CanisterButton"));
         }
