@@ -133,8 +133,11 @@ namespace Tests
             var (host, output) = Cars(150, open.Concat(new[] { "show Canvas/CarsMenu/CarGraffiti", "tap " + Graffiti + "[1]", "wait 1",
                 "tap " + GraffitiColors + "[3]", "tap " + Graffiti + "[2]", "wait 1", "show Canvas/CarsMenu/BuyButton",
                 "tap Canvas/CarsMenu/BuyButton", "wait 1", "key Escape", "wait 1" }).Concat(open).Concat(new[] {
-                "show Canvas/CarsMenu/CarGraffiti/PaletteParts", "show Canvas/CarsMenu/CarGraffiti/ColorsPanel/Viewport/PaletteColors",
-                "tap " + Graffiti + "[0]", "wait 1", "show Canvas/CarsMenu" }).ToArray());
+                "show Canvas/CarsMenu/CarGraffiti/PaletteParts", "show Canvas/CarsMenu/CarGraffiti/ColorsPanel/Viewport/PaletteColors" }).ToArray());
+            var saved = Convert.FromBase64String(host.Saved("Car_0")).Skip(8).ToArray();
+            // A new start keeps the saved colour when the screen opens; no graffiti resets it.
+            var restart = host.Run(new[] { "wait 3", "tap Canvas/Toolbar/CarMenuButton", "wait 1" }.Concat(open).Concat(new[] {
+                "show Canvas/CarsMenu/CarGraffiti/ColorsPanel/Viewport/PaletteColors", "tap " + Graffiti + "[0]", "wait 1", "show Canvas/CarsMenu" }).ToArray());
 
             var first = HostRun.After(output, "show Canvas/CarsMenu/CarGraffiti");
             Assert.DoesNotContain("ColorsPanel", first);
@@ -146,7 +149,10 @@ namespace Tests
             Assert.DoesNotContain("PriceIndicator", graffiti[3]);
             Assert.Contains("Selected", HostRun.After(output, "show Canvas/CarsMenu/CarGraffiti/ColorsPanel/Viewport/PaletteColors")
                 .Split("DesignColorPartItem(Clone)\n")[4]);
-            Assert.DoesNotContain("ColorsPanel", HostRun.After(output, "show Canvas/CarsMenu"));
+            Assert.Equal(new byte[] { 2, 4 }, saved);
+            Assert.Contains("Selected", HostRun.After(restart, "show Canvas/CarsMenu/CarGraffiti/ColorsPanel/Viewport/PaletteColors")
+                .Split("DesignColorPartItem(Clone)\n")[4]);
+            Assert.DoesNotContain("ColorsPanel", HostRun.After(restart, "show Canvas/CarsMenu"));
             Assert.Equal(new byte[] { 0, 0 }, Convert.FromBase64String(host.Saved("Car_0")).Skip(8));
             Assert.Equal("50", host.Saved("Coins"));
             Assert.Contains('\u0803', host.Saved("Purchases"));

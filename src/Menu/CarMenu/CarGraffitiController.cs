@@ -66,6 +66,7 @@ namespace Assets.Scripts.Menu.CarMenu
             }
 
             ButtonBuyDetail.SetActive(false);
+            _selectedColorKey = CarSpecificationHelper.Get(currentCarId, (int) CarSpecificationsType.GraffitiColor);
             
             // With no saved graffiti, nothing is applied, and the colour palette is left as it
             // was.
