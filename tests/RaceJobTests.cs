@@ -220,23 +220,14 @@ namespace Tests
         {
             var host = Fresh();
             host.Run("wait 3");
-            // Car 0's seeded look (body 8, cabin 0, wheels 8) with graffiti 2 in colour 4.
-            host.With("s", "Car_0", Convert.ToBase64String(new byte[] { 0, 0, 0, 0, 0, 8, 0, 8, 2, 4 }));
-            var output = host.Run(Race(0, true, new[] { "show Car(Clone)/Body" }));
-            Assert.Contains("Graffiti renderer=none color=" + DesignColorPart.Color4.GetColor(), HostRun.After(output, "show Car(Clone)/Body"));
-
-            // The data ships no part sprites (DESIGN.md); given some, the parts take them by the saved keys.
-            InProcess.FreshSave();
-            Configuration.Load();
-            Player.Build(Host.CarPrefabs.Register);
-            Resources.Register("Cars/Car_0/Body_8", new Sprite { name = "Body_8" });
-            Resources.Register("Cars/Car_0/Wheel_8", new Sprite { name = "Wheel_8" });
-            var car = (GameObject)Object.Instantiate(Resources.Load("Data/Cars/Car_0/Car_GameModel"));
-            var design = car.GetComponent<GameDesignCar>();
-            design.Init();
-            Object.Destroy(car);
-            Assert.Equal(("Body_8", "Wheel_8", "Wheel_8"), (design.Body.sprite.name, design.Wheels[0].sprite.name, design.Wheels[1].sprite.name));
-            Assert.Null(design.Cabin.sprite);
+            // Car 0 painted body 23 and wheels 21 (cabin 0 as seeded), with graffiti 1 in colour 3.
+            host.With("s", "Car_0", Convert.ToBase64String(new byte[] { 0, 0, 0, 0, 0, 23, 0, 21, 1, 3 }));
+            var output = host.Run(Race(0, true, new[] { "show Car(Clone)" }));
+            var car = HostRun.After(output, "show Car(Clone)");
+            Assert.Contains("Body renderer=Body_23 ", car);
+            Assert.Contains("Cabin renderer=Cabin_0\n    Graffiti renderer=Graffiti_1 color=" + DesignColorPart.Color3.GetColor() + "\n", car);
+            Assert.Contains("WheelBack renderer=Wheel_21 ", car);
+            Assert.Contains("WheelFront renderer=Wheel_21 ", car);
         }
     }
 }
