@@ -2,7 +2,8 @@
 // LoadingGame: LoadingController (LoadingScene.Game) goes on to Game after 3.5 s.
 // Game, tap: Canvas/ButtonPause (pause) · Canvas/PausePanel/ResumeButton | RestartButton | MenuButton ·
 //   Canvas/PanelEndGame/NextButton (success) | MenuButton (fail) | RestartButton.
-// Keys: RightArrow = gas (Pedals/PedalGas), LeftArrow = brake (Pedals/PedalBrake), Escape = pause/resume/leave.
+// Keys: RightArrow = gas (Pedals/PedalGas), LeftArrow = brake (Pedals/PedalBrake), Escape = pause/resume/leave;
+//   the pedals also by mouse: hold Pedals/PedalGas SECONDS.
 // The race's instances are Car(Clone) and Race(Clone); move targets are listed in RacePrefabs.cs.
 using System.Linq;
 using Assets.Scripts.Common;

@@ -56,7 +56,13 @@ namespace Host
                     Hold(ParseKey(words[1]), 0);
                     break;
                 case "hold":
-                    Hold(ParseKey(words[1]), float.Parse(words[2]));
+                    KeyCode key;
+                    if (!Enum.TryParse(words[1], true, out key))
+                    {
+                        Input.SetMousePosition(Camera.main.WorldToScreenPoint(Find(words[1]).transform.position));
+                        key = KeyCode.Mouse0;
+                    }
+                    Hold(key, float.Parse(words[2]));
                     break;
                 case "swipe":
                     Swipe(words[1] == "left" ? -400 : 400);
@@ -65,7 +71,8 @@ namespace Host
                     Wait(float.Parse(words[1]));
                     break;
                 case "move":
-                    Move(Find(words[1]), float.Parse(words[2]), float.Parse(words[3]));
+                    Move(Find(words[1]), float.Parse(words[2]), float.Parse(words[3]),
+                        words.Length > 5 ? new Vector2(float.Parse(words[4]), float.Parse(words[5])) : (Vector2?)null);
                     break;
                 case "pause":
                     Player.SendApplicationPause(true);
@@ -189,18 +196,22 @@ namespace Host
         }
 
         /// <summary>
-        /// Places an object, as the physics engine would carry it there.
+        /// Places an object, as the physics engine would carry it there, and gives the rigidbodies
+        /// under it a velocity when one is given.
         /// </summary>
-        private static void Move(GameObject target, float x, float y)
+        private static void Move(GameObject target, float x, float y, Vector2? velocity)
         {
             target.transform.position = new Vector3(x, y, target.transform.position.z);
+            if (velocity != null)
+                foreach (var body in target.GetComponentsInChildren<Rigidbody2D>())
+                    body.velocity = velocity.Value;
         }
 
         private static void Show(GameObject go, string indent)
         {
             var line = new StringBuilder(indent + go.name);
             foreach (var text in go.GetComponents<Text>().Where(t => t.enabled))
-                line.Append(" text=\"" + text.text + "\"");
+                line.Append(" text=\"" + text.text + "\"" + (text.color != Color.white ? " color=" + text.color : ""));
             foreach (var image in go.GetComponents<Image>().Where(i => i.enabled))
                 line.Append(" sprite=" + (image.sprite == null ? "none" : image.sprite.name)
                             + (image.color != Color.white ? " color=" + image.color : ""));
@@ -218,7 +229,11 @@ namespace Host
                 line.Append(" (not interactable)");
             foreach (var body in go.GetComponents<Rigidbody2D>())
                 line.Append(" position=" + body.transform.position + " velocity=" + body.velocity
-                            + (body.angularVelocity != 0 ? " angularVelocity=" + body.angularVelocity.ToString("0.00") : ""));
+                            + (body.angularVelocity != 0 ? " angularVelocity=" + body.angularVelocity.ToString("0.00") : "")
+                            + (body.constraints != RigidbodyConstraints2D.None ? " constraints=" + body.constraints : ""));
+            foreach (var audio in go.GetComponents<AudioSource>())
+                line.Append(" clip=" + (audio.clip == null ? "none" : audio.clip.name) + " volume=" + audio.volume.ToString("0.00")
+                            + (audio.isPlaying ? " playing" : " not playing"));
             foreach (var camera in go.GetComponents<Camera>())
                 line.Append(" camera=" + camera.transform.position);
             foreach (var behaviour in go.GetComponents<MonoBehaviour>())

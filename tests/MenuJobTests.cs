@@ -38,17 +38,18 @@ namespace Tests
             Assert.DoesNotContain("EveryDayBonus", HostRun.After(host.Run("wait 5", "show Canvas"), "show Canvas"));
             Assert.Contains("i\tOldShowEveryDayBonus\t" + (Today - 1), File.ReadAllText(host.SavePath));
 
-            // The recorded day is yesterday: day 1, today's card (with the border) +10%.
+            // The recorded day is yesterday: day 1, today's card (gold, with the border) +10%.
+            var gold = Regex.Escape(" color=" + Style.GoldColor);
             var day1 = HostRun.After(host.Run("wait 5", "show Canvas/MessageBox"), "show Canvas/MessageBox");
-            Assert.Matches("Day0\n *Day text=\"1 day\"\n *Info text=\"You received\"\n *Percent text=\"\\+10%\"\n *Border", day1);
+            Assert.Matches("Day0\n *Day text=\"1 day\"\n *Info text=\"You received\"" + gold + "\n *Percent text=\"\\+10%\"" + gold + "\n *Border", day1);
 
             host.With("i", "OldShowEveryDayBonus", Today - 1);
             var day2 = HostRun.After(host.Run("wait 5", "show Canvas/MessageBox"), "show Canvas/MessageBox");
-            Assert.Matches("Percent text=\"\\+20%\"\n *Border", day2);
+            Assert.Matches("Percent text=\"\\+20%\"" + gold + "\n *Border", day2);
 
             host.With("i", "OldShowEveryDayBonus", Today - 3).With("i", "CountDayBonus", 5);
             var restart = host.Run("wait 5", "show Canvas/MessageBox", "key Escape", "wait 1", "show Canvas");
-            Assert.Matches("Percent text=\"\\+10%\"\n *Border", HostRun.After(restart, "show Canvas/MessageBox"));
+            Assert.Matches("Percent text=\"\\+10%\"" + gold + "\n *Border", HostRun.After(restart, "show Canvas/MessageBox"));
             // Escape closes the dialog; the menu's Back ignores it while the dialog is open.
             Assert.DoesNotContain("MessageBox", HostRun.After(restart, "show Canvas"));
             Assert.Contains("i\tCountDayBonus\t1", File.ReadAllText(host.SavePath));
@@ -231,6 +232,18 @@ namespace Tests
         [Fact]
         public void MusicPlaysMenuThenGameNotRestartedBySameStateAndStopsWhenMuted()
         {
+            const string S = "Canvas/MessageBox/SettingMenu/";
+            var host = new HostRun();
+            foreach (var training in new[] { "IsCarUpdateSettingsTrainingSuccess", "IsCarUpdateColorTrainingSuccess", "IsCarUpdateGraffitiTrainingSuccess" })
+                host.With("i", training, 1);
+            var output = host.Run("wait 3", "show AudioController", "tap Canvas/StartMenu/SettingsButton", "wait 1",
+                $"tap {S}ChangeMuteMenu/MuteButtonOff", "wait 1", "show AudioController", $"tap {S}ChangeMuteMenu/MuteButtonOn", $"tap {S}CloseButton",
+                "wait 1", "tap Canvas/StartMenu/GameButton", "wait 2", $"tap {R}Season0/Race0", "wait 2", "tap Canvas/RaceInfoMenu/ButtonNext",
+                "wait 8", "show AudioController");
+            var shown = output.Split("> show AudioController\n").Skip(1).Select(p => p.Split("\n> ")[0]).ToArray();
+            Assert.Equal(new[] { "AudioController clip=MenuMusic volume=1.00 playing", "AudioController clip=MenuMusic volume=1.00 not playing",
+                "AudioController clip=GameMusic volume=1.00 playing" }, shown);
+
             InProcess.FreshSave();
             AudioClip menu = AudioClip.Create("Menu", 1, 1, 1, false), game = AudioClip.Create("Game", 1, 1, 1, false);
             GameObject kept = null;

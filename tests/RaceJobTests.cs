@@ -44,12 +44,21 @@ namespace Tests
         public void DrivePedalsSpinWheelsAndCamerasFollowWithinBounds()
         {
             var output = Fresh().With("i", "IsPipeLoadingTrainingSuccess", 1).Run(Race(0, true, new[] { "hold RightArrow 1",
-                "show Car(Clone)", "wait 1", "hold LeftArrow 1", "show Car(Clone)/WheelFront",
-                "move Car(Clone) 40 5", "wait 1", "show Race(Clone)/Cameras", "move Car(Clone) -10 -3", "wait 1", "show Race(Clone)/Cameras/Foreground" }));
+                "show Car(Clone)", "wait 1", "hold Pedals/PedalGas 1", "show Car(Clone)/WheelBack", "wait 1", "hold LeftArrow 1",
+                "show Car(Clone)/WheelFront", "wait 1", "hold Pedals/PedalBrake 1", "show Car(Clone)/WheelFront[0]",
+                "move Car(Clone) 40 5", "wait 1", "show Race(Clone)/Cameras", "move Car(Clone) -10 -3", "wait 1", "show Race(Clone)/Cameras/Foreground",
+                "move Car(Clone) 5 0 4 0", "hold Pedals/PedalBrake 0.5", "show Car(Clone)/WheelBack[0]", "show Race(Clone)/Cameras/Foreground[0]" }));
             string At(string command) => HostRun.After(output, command);
+            float X(string shown) => float.Parse(shown.Split("=(")[1].Split(',')[0], CultureInfo.InvariantCulture);
 
             Assert.True(Spin(At("show Car(Clone)"), "WheelBack") < -0.5f && Spin(At("show Car(Clone)"), "WheelFront") < -0.5f);
             Assert.True(Spin(At("show Car(Clone)/WheelFront"), "WheelFront") > 0.5f);
+            // The mouse held over a pedal works as its key.
+            Assert.Equal(Spin(At("show Car(Clone)"), "WheelBack"), Spin(At("show Car(Clone)/WheelBack"), "WheelBack"));
+            Assert.Equal(Spin(At("show Car(Clone)/WheelFront"), "WheelFront"), Spin(At("show Car(Clone)/WheelFront[0]"), "WheelFront"));
+            // Driving right, the brake locks the wheels and the camera leads ahead of the car.
+            Assert.Contains("velocity=(4.00, 0.00) constraints=FreezeRotation", At("show Car(Clone)/WheelBack[0]"));
+            Assert.True(X(At("show Race(Clone)/Cameras/Foreground[0]")) > X(At("show Car(Clone)/WheelBack[0]")) + 0.8f + 1f);
             // Within CameraXMax 32 and CameraYMin..Max 0..3, each layer by its SmoothCamera factor.
             Assert.Contains("Background camera=(16.00, 1.50, -10.00)\n  Foreground camera=(32.00, 3.00, -10.00)", At("show Race(Clone)/Cameras"));
             Assert.Contains("camera=(0.00, 0.00, -10.00)", At("show Race(Clone)/Cameras/Foreground"));
