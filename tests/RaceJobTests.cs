@@ -181,7 +181,9 @@ namespace Tests
             Assert.Contains("ResumeButton", At("show Canvas/PausePanel/ResumeButton"));
             Assert.Contains("Store_0 renderer=none position=(-4.90, 2.60, 0.00)", At("show Race(Clone)/Stores[0]"));
             Assert.Contains("Page0 toggle=on", At("show Canvas/RacesMenu/Pagination"));
-            Assert.Equal("924", host.Saved("PetrolValue")); // car 0 uses 38 a race: the start and the restart
+            // Car 0 uses 38 a race: the start and the restart. Back in the menu, the saved stamp's 32 s steps may credit
+            // 32 s of refill (about 1 unit) when the clock crosses a step meanwhile.
+            Assert.InRange(float.Parse(host.Saved("PetrolValue"), CultureInfo.InvariantCulture), 924f, 925.07f);
 
             host.With("f", "PetrolValue", 60).With("f", "OldDateSetPetrolValue", (DateTime.Now - Constans.StartDate).TotalSeconds);
             var dry = host.Run(Race(0, true, new[] { "key Escape", "tap Canvas/PausePanel/RestartButton", "wait 8", "show Canvas/Toolbar/CanisterButton" }));
