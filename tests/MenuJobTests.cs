@@ -10,8 +10,18 @@ namespace Tests
     public class MenuJobTests
     {
         private const string R = "Canvas/RacesMenu/Seasons/";
+        private const string S = "Canvas/MessageBox/SettingMenu/";
 
         private static int Today => (int)(DateTime.Now - Constans.StartDate).TotalDays;
+
+        /// <summary>A fresh save with the car trainings done, so race info's Next starts the race.</summary>
+        private static HostRun Trained()
+        {
+            var host = new HostRun();
+            foreach (var training in new[] { "IsCarUpdateSettingsTrainingSuccess", "IsCarUpdateColorTrainingSuccess", "IsCarUpdateGraffitiTrainingSuccess" })
+                host.With("i", training, 1);
+            return host;
+        }
 
         [Fact]
         public void FirstStartShowsStartMenuWithEmptyToolbarAndSecondStartKeepsSave()
@@ -174,9 +184,7 @@ namespace Tests
         [Fact]
         public void StartRaceTakesCarFuelAndLoadsGameElseCarsMenuNextOrFuelDialog()
         {
-            var host = new HostRun();
-            foreach (var training in new[] { "IsCarUpdateSettingsTrainingSuccess", "IsCarUpdateColorTrainingSuccess", "IsCarUpdateGraffitiTrainingSuccess" })
-                host.With("i", training, 1);
+            var host = Trained();
             var race = host.Run("wait 5", "tap Canvas/StartMenu/GameButton", "wait 2",
                 $"tap {R}Season0/Race0", "wait 2", "tap Canvas/RaceInfoMenu/ButtonNext", "wait 9", "show");
 
@@ -204,7 +212,6 @@ namespace Tests
         [Fact]
         public void SettingsMuteAndRussianAreKeptAndUnsupportedLanguageChangesNothing()
         {
-            const string S = "Canvas/MessageBox/SettingMenu/";
             var host = new HostRun();
             var output = host.Run("wait 5", "tap Canvas/StartMenu/GameButton", "wait 2", "tap Canvas/Toolbar/BackButton", "wait 2",
                 "tap Canvas/StartMenu/SettingsButton", "wait 1", $"tap {S}ChangeMuteMenu/MuteButtonOff",
@@ -232,10 +239,7 @@ namespace Tests
         [Fact]
         public void MusicPlaysMenuThenGameNotRestartedBySameStateAndStopsWhenMuted()
         {
-            const string S = "Canvas/MessageBox/SettingMenu/";
-            var host = new HostRun();
-            foreach (var training in new[] { "IsCarUpdateSettingsTrainingSuccess", "IsCarUpdateColorTrainingSuccess", "IsCarUpdateGraffitiTrainingSuccess" })
-                host.With("i", training, 1);
+            var host = Trained();
             var output = host.Run("wait 3", "show AudioController", "tap Canvas/StartMenu/SettingsButton", "wait 1",
                 $"tap {S}ChangeMuteMenu/MuteButtonOff", "wait 1", "show AudioController", $"tap {S}ChangeMuteMenu/MuteButtonOn", $"tap {S}CloseButton",
                 "wait 1", "tap Canvas/StartMenu/GameButton", "wait 2", $"tap {R}Season0/Race0", "wait 2", "tap Canvas/RaceInfoMenu/ButtonNext",
