@@ -14,15 +14,6 @@ namespace Tests
 
         private static int Today => (int)(DateTime.Now - Constans.StartDate).TotalDays;
 
-        /// <summary>A fresh save with the car trainings done, so race info's Next starts the race.</summary>
-        private static HostRun Trained()
-        {
-            var host = new HostRun();
-            foreach (var training in new[] { "IsCarUpdateSettingsTrainingSuccess", "IsCarUpdateColorTrainingSuccess", "IsCarUpdateGraffitiTrainingSuccess" })
-                host.With("i", training, 1);
-            return host;
-        }
-
         [Fact]
         public void FirstStartShowsStartMenuWithEmptyToolbarAndSecondStartKeepsSave()
         {
@@ -184,7 +175,7 @@ namespace Tests
         [Fact]
         public void StartRaceTakesCarFuelAndLoadsGameElseCarsMenuNextOrFuelDialog()
         {
-            var host = Trained();
+            var host = RaceJobTests.Fresh();
             var race = host.Run("wait 5", "tap Canvas/StartMenu/GameButton", "wait 2",
                 $"tap {R}Season0/Race0", "wait 2", "tap Canvas/RaceInfoMenu/ButtonNext", "wait 9", "show");
 
@@ -239,7 +230,7 @@ namespace Tests
         [Fact]
         public void MusicPlaysMenuThenGameNotRestartedBySameStateAndStopsWhenMuted()
         {
-            var host = Trained();
+            var host = RaceJobTests.Fresh();
             var output = host.Run("wait 3", "show AudioController", "tap Canvas/StartMenu/SettingsButton", "wait 1",
                 $"tap {S}ChangeMuteMenu/MuteButtonOff", "wait 1", "show AudioController", $"tap {S}ChangeMuteMenu/MuteButtonOn", $"tap {S}CloseButton",
                 "wait 1", "tap Canvas/StartMenu/GameButton", "wait 2", $"tap {R}Season0/Race0", "wait 2", "tap Canvas/RaceInfoMenu/ButtonNext",

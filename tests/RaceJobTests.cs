@@ -14,7 +14,7 @@ namespace Tests
         private const string End = "Canvas/PanelEndGame";
 
         /// <summary>A fresh save with the car trainings done, so race info's Next starts the race.</summary>
-        private static HostRun Fresh()
+        internal static HostRun Fresh()
         {
             var host = new HostRun();
             foreach (var part in new[] { "Settings", "Color", "Graffiti" })
