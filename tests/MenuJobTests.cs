@@ -129,6 +129,34 @@ namespace Tests
             Assert.Contains("OpenURL: market://details?id=com.dravelin.iqtools&referrer=utm_source%3DTM2", output);
             Assert.Contains("label=\"16.7 ms (60 fps)\"", HostRun.After(output, "show FPSDisplay"));
             Assert.DoesNotContain("> show Canvas/StartMenu", output);
+
+            // A screen whose end clip is longer than its begin clip: each end-and-complete call waits for the end clip.
+            var menu = Host.Build.UI("StartMenu", null, typeof(Assets.Scripts.Menu.StartMenu)).GetComponent<Assets.Scripts.Menu.StartMenu>();
+            Host.Build.Clip(menu.gameObject, menu.BeginAnimationName, 0.2f);
+            Host.Build.Clip(menu.gameObject, menu.EndAnimationName, 1f);
+            float started = 0f, completed = -1f, y = 0f;
+            menu.Completed += () => (completed, y) = (Time.time - started, menu.GetComponent<RectTransform>().anchoredPosition.y);
+            Func<Action, float> after = end =>
+            {
+                (started, completed) = (Time.time, -1f);
+                end();
+                for (int i = 0; i < 200 && completed < 0; i++)
+                    Player.Frame();
+                return completed;
+            };
+            try
+            {
+                Time.timeScale = 1f;
+                Assert.InRange(after(menu.EndCompleted), 1.05f, 1.15f);
+                Assert.InRange(after(menu.DeferredFastEndCompleted), 1.05f, 1.15f);
+                Assert.Equal(768f, y);
+                Assert.InRange(after(menu.DeferredEndCompleted), 2.05f, 2.15f);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(menu.gameObject);
+                Player.Frame();
+            }
         }
 
         [Fact]

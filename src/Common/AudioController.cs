@@ -78,6 +78,8 @@ namespace Assets.Scripts.Common
                 }
                 else if (!Configuration.IsMute && _isMuteLast)
                 {
+                    // Full volume, as a fade-out under mute may have left it at 0.
+                    _audioSource.volume = 1f;
                     _audioSource.Play();
                 }
 
@@ -192,8 +194,8 @@ namespace Assets.Scripts.Common
                 yield return new WaitForEndOfFrame();
 
                 // Playback starts after the first frame, at low volume; it also restarts if
-                // something stops it during the fade.
-                if (fadeType == Fade.In && !_audioSource.isPlaying)
+                // something other than mute stops it during the fade.
+                if (fadeType == Fade.In && !_audioSource.isPlaying && !Configuration.IsMute)
                 {
                     _audioSource.Play();
                 }

@@ -144,8 +144,8 @@ namespace Assets.Scripts.Common
         public void EndCompleted()
         {
             End();
-            // The timing uses the begin clip's length, not the end clip's.
-            Invoke("OnCompleted", _animation[BeginAnimationName].length + 0.1f);
+            // OnCompleted fires 0.1 seconds after the end clip's length.
+            Invoke("OnCompleted", _animation[EndAnimationName].length + 0.1f);
         }
 
         /// <summary>
@@ -180,9 +180,8 @@ namespace Assets.Scripts.Common
         public void DeferredFastEndCompleted()
         {
             DeferredFastEnd();
-            // Also timed by the begin clip's length, not by the end clip's length used for the
-            // delay.
-            Invoke("OnCompleted", _animation[BeginAnimationName].length + 0.1f);
+            // Timed by the end clip's length used for the delay, plus 0.1 seconds.
+            Invoke("OnCompleted", _animation[EndAnimationName].length + 0.1f);
         }
 
         /// <summary>
@@ -200,8 +199,9 @@ namespace Assets.Scripts.Common
         public void DeferredEndCompleted()
         {
             DeferredEnd();
-            // Timed as twice the begin clip's length plus 0.1 seconds.
-            Invoke("OnCompleted", _animation[BeginAnimationName].length * 2 + 0.1f);
+            // Twice the end clip's length plus 0.1 seconds covers both the delay and the playback
+            // of the end clip.
+            Invoke("OnCompleted", _animation[EndAnimationName].length * 2 + 0.1f);
         }
 	}
 }

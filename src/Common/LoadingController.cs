@@ -104,14 +104,19 @@ namespace Assets.Scripts.Common
             GC.WaitForPendingFinalizers();
             yield return new WaitForSeconds(0.1f * Time.timeScale);
 
-            loadSceneSceneResult.allowSceneActivation = true;
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName(name));
             // The new scene always starts at normal speed or faster, since a slowed timeScale is
             // not carried over.
             if (Time.timeScale < 1.0f)
             {
                 Time.timeScale = 1.0f;
             }
+            loadSceneSceneResult.allowSceneActivation = true;
+            // The scene can be set active only once activation has loaded it.
+            while (!loadSceneSceneResult.isDone)
+            {
+                yield return null;
+            }
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName(name));
         }
     }
 }

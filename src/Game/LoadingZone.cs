@@ -60,6 +60,8 @@ namespace Assets.Scripts.Game {
         void OnTriggerEnter2D(Collider2D other) {
             if (other.gameObject == BaseMapController.CarMovement2D.Body) {
                 IsLoading = true;
+                // A loading still waiting from an earlier visit is stopped, so one runs at a time.
+                StopAllCoroutines();
                 StartCoroutine(Loading());
             }
         }

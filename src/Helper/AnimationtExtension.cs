@@ -48,6 +48,13 @@ namespace Assets.Scripts.Helper
             else
             {
                 animation.Play(clipName);
+
+                // Waits on scaled time until the clip stops; loop clips never do.
+                while (animation.IsPlaying(clipName))
+                    yield return null;
+
+                if (onComplete != null)
+                    onComplete();
             }
         }
 

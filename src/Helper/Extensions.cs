@@ -16,9 +16,8 @@ namespace Assets.Scripts.Helper
             }
             if (flag == null)
                 throw new ArgumentNullException("value");
-            // The flag must be a defined value of the source's enum type, so a combined flag value
-            // that is not declared is rejected.
-            if (!(Enum.IsDefined(source.GetType(), flag)))
+            // The flag must be of the source's enum type; a combination of its flags is allowed.
+            if (flag.GetType() != source.GetType())
                 throw new ArgumentException(string.Format("Enumeration type mismatch.  The flag is of type '{0}', was expecting '{1}'.", flag.GetType(), source.GetType()));
             ulong num1 = Convert.ToUInt64(source);
             ulong num2 = Convert.ToUInt64(flag);

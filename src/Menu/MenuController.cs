@@ -234,7 +234,7 @@ namespace Assets.Scripts.Menu
             SetActiveGameObjects();
         }
 
-        private void Destroy()
+        private void OnDestroy()
         {
             //events
             Toolbar.Back -= OnBack;

@@ -43,8 +43,9 @@ namespace Assets.Scripts.Game.Trainings {
         private void OnChangeState(TrainingGameState state) {
             switch (state) {
                 case TrainingGameState.Game:
+                    // The hint shows on the way to the first unloading and hides after it.
                     if (_loadingZoneInfo != null) {
-                        _loadingZoneInfo.SetActive(true);
+                        _loadingZoneInfo.SetActive(!_isFirst);
                     }
                     _trainingManager.BackButtonArrow.SetActive(false);
                     break;

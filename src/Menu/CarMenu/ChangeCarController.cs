@@ -172,9 +172,10 @@ namespace Assets.Scripts.Menu.CarMenu
             NextButton.IsEnabled = false;
             PreviousButton.IsEnabled = false;
 
-            // The index moves before the animation; the slot contents are swapped when it
-            // completes.
-            _currentCarIndex++;
+            // The index moves to the next allowed car before the animation; the slot contents are
+            // swapped when it completes.
+            do _currentCarIndex++;
+            while (FilterCars != null && !FilterCars.Contains(_cars[_currentCarIndex].GetComponent<BaseDesignCar>().CarId));
 
             StartCoroutine(WaitForAnimation(
                 _animation.PlayQueued(NextCarAnimationName),
@@ -196,7 +197,8 @@ namespace Assets.Scripts.Menu.CarMenu
             NextButton.IsEnabled = false;
             PreviousButton.IsEnabled = false;
 
-            _currentCarIndex--;
+            do _currentCarIndex--;
+            while (FilterCars != null && !FilterCars.Contains(_cars[_currentCarIndex].GetComponent<BaseDesignCar>().CarId));
 
             StartCoroutine(WaitForAnimation(
                 _animation.PlayQueued(PreviousCarAnimationName),

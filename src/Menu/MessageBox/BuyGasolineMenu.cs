@@ -113,7 +113,7 @@ namespace Assets.Scripts.Menu.MessageBox
                 var min = Math.Truncate((maxTimeSec - (maxTimeHour*60*60))/60);
                 MaxText.text = _maxTextValue + maxTimeHour.ToString("0") + _valueHours + min.ToString("0") + _valueMinutes;
             }
-            else if (maxTimeSec > leftTimeSecForUpdate)
+            else if (maxTimeSec > leftTimeSecForUpdate && maxTimeSec > 60)
             {
                 var min = Math.Truncate(maxTimeSec/60);
                 MaxText.text = _maxTextValue + min.ToString("0") + _valueMinutes;

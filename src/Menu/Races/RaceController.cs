@@ -58,7 +58,8 @@ namespace Assets.Scripts.Menu.Races
             SetMap();
             SetMode();
             LanguageManager lm = LanguageManager.Instance;
-            // Each Init call adds another subscription; OnDestroy removes only one.
+            // Removed first, so a repeated Init keeps one subscription for OnDestroy to remove.
+            lm.OnChangeLanguage -= OnChangeLanguage;
             lm.OnChangeLanguage += OnChangeLanguage;
             OnChangeLanguage(LanguageManager.Instance);
         }
