@@ -125,10 +125,13 @@ namespace Tests
             Assert.DoesNotContain("PanelEndGame", HostRun.After(full, "show Canvas"));
             Assert.Contains("Delivered 2,", HostRun.After(full, "show " + End + "/CoinsText"));
 
-            // Out after 1.1 s: only store 0 was released; the blocked ones on a point neither count nor keep the race going.
-            var early = Fresh().Run(Race(0, true, new[] { "move Car(Clone) -4 0", "wait 1.1", "move Car(Clone) 0 0", "wait 1",
+            // In and out within the first 0.5 s releases nothing. Out after 1.1 s: only store 0 was released; the blocked
+            // ones on a point neither count nor keep the race going.
+            var early = Fresh().Run(Race(0, true, new[] { "move Car(Clone) -4 0", "wait 0.3", "move Car(Clone) 0 0", "wait 1.5",
+                "show Race(Clone)/Stores/Store_0", "move Car(Clone) -4 0", "wait 1.1", "move Car(Clone) 0 0", "wait 1",
                 Store + "1 10 2", Store + "2 20 2", "wait 1", "show Canvas", Store + "0 30 2", "wait 3", "show " + End + "/CoinsText" }));
 
+            Assert.Contains("constraints=FreezeAll", HostRun.After(early, "show Race(Clone)/Stores/Store_0"));
             Assert.DoesNotContain("PanelEndGame", HostRun.After(early, "show Canvas"));
             Assert.Contains("Delivered 1,", HostRun.After(early, "show " + End + "/CoinsText"));
         }
@@ -218,11 +221,13 @@ namespace Tests
             // Race 1: elevator loading and intermediate unloading hints; a race with no delivery passes no lesson.
             host.With("s", "RacesProgress_0", Progress(28));
             var elevator = host.Run(Race(1, true, new[] { "show Race(Clone)/ElevatorTraining", "move Car(Clone) 4 0", "wait 6", "move Car(Clone) 10 0", "wait 1", "show Race(Clone)/PipeIntermediaryTraining", Store + "0 11.5 2",
-                "wait 1", "show Canvas/Arrows/BackArrow" }, Enumerable.Range(0, 4).Select(i => Store + i + " 15 -2"), new[] { "wait 3" }));
+                "wait 1", "show Canvas/Arrows/BackArrow", "move Car(Clone) 15 0", "wait 2", "show Race(Clone)" }, Enumerable.Range(0, 4).Select(i => Store + i + " 15 -2"), new[] { "wait 3" }));
 
             Assert.Contains("Hand", HostRun.After(elevator, "show Race(Clone)/ElevatorTraining"));
             Assert.Contains("renderer=none color=", HostRun.After(elevator, "show Race(Clone)/PipeIntermediaryTraining"));
             Assert.Contains("BackArrow", HostRun.After(elevator, "show Canvas/Arrows/BackArrow"));
+            // Driving on after the first unloading hides the hint.
+            Assert.DoesNotContain("Training", HostRun.After(elevator, "show Race(Clone)"));
             Assert.Equal((null, null), (host.Saved("IsElevatorLoadingTrainingSuccess"), host.Saved("IsIntermediateUnloadingTrainingSuccess")));
         }
 
