@@ -1,7 +1,10 @@
 using System.Collections;
 using System.Reflection;
 using Assets.Scripts;
+using Assets.Scripts.Cars;
 using Assets.Scripts.Cars.CarSettings;
+using Assets.Scripts.Common;
+using Assets.Scripts.Menu.CarMenu;
 using Assets.Scripts.GlobalSettings;
 using Assets.Scripts.Helper;
 using UnityEngine;
@@ -74,6 +77,38 @@ namespace Tests
             Assert.Contains("ButtonNext\n    Deact", cars);
             Assert.Contains("Act", HostRun.After(output, "show Canvas/CarsMenu/ButtonNext"));
             Assert.Equal("3", host.Saved("CurrentCarId"));
+
+            // A filter with gaps: Next and Previous step over the cars left out, and the next slot follows.
+            InProcess.FreshSave();
+            Host.MenuScenes.Register();
+            Player.RegisterScene("Empty", () => { });
+            Player.LoadScene("Menu");
+            Action<ButtonController> tap = button =>
+            {
+                button.ActButtonClick();
+                for (int i = 0; i < 60; i++)
+                    Player.Frame();
+            };
+            try
+            {
+                tap(GameObject.Find("CarMenuButton").GetComponent<ButtonController>());
+                var change = GameObject.Find("ChangeCar").GetComponent<ChangeCarController>();
+                change.FilterCars = new[] { 0, 2, 5 };
+                change.RelaodCars();
+                var shown = new List<int>();
+                foreach (var button in new[] { change.NextButton, change.NextButton, change.PreviousButton })
+                {
+                    tap(button);
+                    shown.Add(change.CurrentCarId);
+                }
+                Assert.Equal(new[] { 2, 5, 2 }, shown);
+                Assert.Equal(5, change.NextCar.GetComponentInChildren<BaseDesignCar>().CarId);
+            }
+            finally
+            {
+                Player.LoadScene("Empty");
+                Configuration.ClearAll();
+            }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using Assets.Scripts.GlobalSettings;
 using Assets.Scripts.Helper;
 using Assets.Scripts.Menu;
 using Assets.Scripts.Menu.Races;
+using SmartLocalization;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -115,6 +116,12 @@ namespace Tests
                 store.InitiatePurchase("seasons.season2");
                 Assert.False(seasons[2].IsLock || seasons[2].LockPanel.activeSelf);
                 Assert.Equal(coins, Configuration.Coins);
+
+                // Each purchase refreshed the races; leaving the menu leaves none of them listening for a language change.
+                Player.LoadScene("Empty");
+                var handlers = (Delegate)typeof(LanguageManager).GetField("OnChangeLanguage", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(LanguageManager.Instance);
+                Assert.DoesNotContain(handlers?.GetInvocationList() ?? new Delegate[0], h => h.Target is RaceController);
             }
             finally
             {
