@@ -79,10 +79,7 @@ namespace Tests
             Assert.Equal("3", host.Saved("CurrentCarId"));
 
             // A filter with gaps: Next and Previous step over the cars left out, and the next slot follows.
-            InProcess.FreshSave();
-            Host.MenuScenes.Register();
-            Player.RegisterScene("Empty", () => { });
-            Player.LoadScene("Menu");
+            InProcess.OpenMenu();
             Action<ButtonController> tap = button =>
             {
                 button.ActButtonClick();
@@ -106,8 +103,7 @@ namespace Tests
             }
             finally
             {
-                Player.LoadScene("Empty");
-                Configuration.ClearAll();
+                InProcess.LeaveMenu();
             }
         }
 

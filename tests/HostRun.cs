@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using Assets.Scripts;
+using UnityEngine;
 
 namespace Tests
 {
@@ -72,6 +73,21 @@ namespace Tests
         public static void FreshSave()
         {
             Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
+            Configuration.ClearAll();
+        }
+
+        /// <summary>A fresh save and the menu scene as the host builds it; LeaveMenu ends it.</summary>
+        public static void OpenMenu()
+        {
+            FreshSave();
+            Host.MenuScenes.Register();
+            Player.RegisterScene("Empty", () => { });
+            Player.LoadScene("Menu");
+        }
+
+        public static void LeaveMenu()
+        {
+            Player.LoadScene("Empty");
             Configuration.ClearAll();
         }
     }

@@ -95,10 +95,7 @@ namespace Tests
         [Fact]
         public void PaidStoreAnswerAddsPackCoinsAndOpensBoughtSeasons()
         {
-            InProcess.FreshSave();
-            Host.MenuScenes.Register();
-            Player.RegisterScene("Empty", () => { });
-            Player.LoadScene("Menu");
+            InProcess.OpenMenu();
             Player.Frame();
             var store = IAPButtonStoreManager.Instance;
             var paid = typeof(IAPButtonStoreManager).GetField("_paid", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -126,8 +123,7 @@ namespace Tests
             finally
             {
                 paid.SetValue(store, false);
-                Player.LoadScene("Empty");
-                Configuration.ClearAll();
+                InProcess.LeaveMenu();
             }
         }
 
