@@ -7,7 +7,7 @@ namespace Assets.Scripts.Game
         /// Maps a cargo colour to its localisation key; any colour not listed throws
         /// ArgumentOutOfRangeException, so a new colour needs a case here.
         /// </summary>
-        public static string GeStringtKey(this StoreColor color) {
+        public static string GetStringKey(this StoreColor color) {
             switch (color) {
                 case StoreColor.Blue:
                     return "Color.Blue";

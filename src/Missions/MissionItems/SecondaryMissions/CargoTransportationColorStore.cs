@@ -17,7 +17,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
         public override void CreateDescription()
         {
-            var color = LanguageManager.Instance.GetTextValue(_color.GeStringtKey());
+            var color = LanguageManager.Instance.GetTextValue(_color.GetStringKey());
             var s = LanguageManager.Instance.GetTextValue("MissionsSecondary.CargoTransportationColorStore");
             Description = string.Format(s, _count, color);
         }

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
         public override void CreateDescription()
         {
             var lm = LanguageManager.Instance;
-            var color = lm.GetTextValue(_color.GeStringtKey());
+            var color = lm.GetTextValue(_color.GetStringKey());
             var s = LanguageManager.Instance.GetTextValue("MissionsSecondary.GlobalCargoTransportationColorStore");
             Description = string.Format(s, _target, color, _current);
         }

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
 		public override void CreateDescription()
 		{
-			var color = SmartLocalization.LanguageManager.Instance.GetTextValue(_color.GeStringtKey());
+			var color = SmartLocalization.LanguageManager.Instance.GetTextValue(_color.GetStringKey());
 			var title = SmartLocalization.LanguageManager.Instance.GetTextValue("MissionsSecondary.GlobalLongCargoTransportationColorStore");
 			// The drop index is shown one-based; the format text takes target, colour, drop point
 			// and current count.

@@ -22,7 +22,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
 		public override void CreateDescription()
 		{
-			var color = LanguageManager.Instance.GetTextValue(_color.GeStringtKey());
+			var color = LanguageManager.Instance.GetTextValue(_color.GetStringKey());
 			var title = LanguageManager.Instance.GetTextValue("MissionsSecondary.LongCargoTransportationColorStore");
 			Description = string.Format(title, _count, color, _indexUnload + 1);
 		}
