@@ -59,7 +59,7 @@ namespace Assets.Scripts.Game {
         /// <summary>
         /// Time is slowed almost to a stop rather than set to 0, unlike pause.
         /// </summary>
-        public void ShowEndGame(IGameInfo gameInfo, RaceProgress currentProgress, int сoins) {
+        public void ShowEndGame(IGameInfo gameInfo, RaceProgress currentProgress, int coins) {
             if (_isDelay) {
                 return;
             }
@@ -82,9 +82,9 @@ namespace Assets.Scripts.Game {
 
             CheckAnimation();
 
-            PanelEndGame.SetResult(gameInfo, сoins);
+            PanelEndGame.SetResult(gameInfo, coins);
             // The new progress is shown only after the opening animation finishes.
-            StartCoroutine(_animation.Play(BeginAnimationName, false, () => PanelEndGame.SetNewProgress(gameInfo, currentProgress, сoins)));
+            StartCoroutine(_animation.Play(BeginAnimationName, false, () => PanelEndGame.SetNewProgress(gameInfo, currentProgress, coins)));
         }
 
         public void SaveResultAndNext() {

@@ -51,15 +51,15 @@ namespace Assets.Scripts.Game {
         /// A positive coin count means success: only then is the next button shown, otherwise only
         /// the menu button.
         /// </summary>
-        public void SetResult(IGameInfo gameInfo, int сoins) {
+        public void SetResult(IGameInfo gameInfo, int coins) {
             if (NextButton != null) {
-                NextButton.SetActive(сoins > 0);
+                NextButton.SetActive(coins > 0);
             }
             if (OnMenuButton != null) {
-                OnMenuButton.SetActive(сoins <= 0);
+                OnMenuButton.SetActive(coins <= 0);
             }
             
-            if (сoins > 0) {
+            if (coins > 0) {
                 string valueResult = LanguageManager.Instance.GetTextValue("Game.SuccessResult");
                 // The third format argument is "0" here; SetNewProgress later counts it up to the
                 // earned coins. Game time is shown as "00.#", so 5.25 seconds reads "05.3".
@@ -73,10 +73,10 @@ namespace Assets.Scripts.Game {
         /// <summary>
         /// Both coroutines run side by side, so stars and coins animate together.
         /// </summary>
-        public void SetNewProgress(IGameInfo gameInfo, RaceProgress newProgress, int сoins) {
-            if (сoins > 0) {
+        public void SetNewProgress(IGameInfo gameInfo, RaceProgress newProgress, int coins) {
+            if (coins > 0) {
                 StartCoroutine(UpdateCups(newProgress));
-                StartCoroutine(UpdateCoins(gameInfo, сoins));
+                StartCoroutine(UpdateCoins(gameInfo, coins));
             }
             else {
                 CoinsText.text = LanguageManager.Instance.GetTextValue("Game.FailResult");
@@ -87,7 +87,7 @@ namespace Assets.Scripts.Game {
         /// Counts the shown coins up in StepAnimation steps. Integer division drops the remainder:
         /// 12 coins in 5 steps shows 0, 2, 4, 6, 8, and the final line then sets the exact 12.
         /// </summary>
-        private IEnumerator UpdateCoins(IGameInfo gameInfo, int сoins) {
+        private IEnumerator UpdateCoins(IGameInfo gameInfo, int coins) {
             string format = LanguageManager.Instance.GetTextValue("Game.SuccessResult");
 
             int value = 0;
@@ -96,9 +96,9 @@ namespace Assets.Scripts.Game {
                 // The wait is multiplied by Time.timeScale, and WaitForSeconds itself runs on
                 // scaled time.
                 yield return new WaitForSeconds(WaitAnimation * Time.timeScale);
-                value += сoins / StepAnimation;
+                value += coins / StepAnimation;
             }
-            CoinsText.text = string.Format(format, gameInfo.CountCargoItemsDelivered.Sum(s => s.Count), gameInfo.GameTime.ToString("00.#"), сoins);
+            CoinsText.text = string.Format(format, gameInfo.CountCargoItemsDelivered.Sum(s => s.Count), gameInfo.GameTime.ToString("00.#"), coins);
 
             yield return null;
         }
