@@ -301,7 +301,7 @@ namespace Assets.Scripts
         {
             if (_isLoaded)return;
             Debug.Log("Configuration.Load()");
-            CheakLocalData();
+            CheckLocalData();
             LoadLanguage();
             GlobalCarCharacteristics.Load();
             _isLoaded = true;
@@ -313,7 +313,7 @@ namespace Assets.Scripts
             PlayerPrefs.DeleteAll();
         }
 
-        static void CheakLocalData()
+        static void CheckLocalData()
         {
             bool isNewVersion = false;
 
@@ -335,7 +335,7 @@ namespace Assets.Scripts
                 {
                     Debug.Log("CurrentVersion less v1.0-0 reset config!");
                     PlayerPrefs.DeleteAll();
-                    CheakLocalData();
+                    CheckLocalData();
                     return;
                 }
                 CurrentVersion = "v1.0-271-gcb3116a";

@@ -91,7 +91,7 @@ namespace Tests
                 tap(GameObject.Find("CarMenuButton").GetComponent<ButtonController>());
                 var change = GameObject.Find("ChangeCar").GetComponent<ChangeCarController>();
                 change.FilterCars = new[] { 0, 2, 5 };
-                change.RelaodCars();
+                change.ReloadCars();
                 var shown = new List<int>();
                 foreach (var button in new[] { change.NextButton, change.NextButton, change.PreviousButton })
                 {

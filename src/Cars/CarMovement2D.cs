@@ -75,7 +75,7 @@ namespace Assets.Scripts.Cars
 		private bool _isBraking;
 		#endregion
 
-		#region Evants
+		#region Events
 
 		/// <summary>
 		/// Инициализация машины

@@ -45,87 +45,87 @@ namespace Assets.Scripts.GlobalSettings
         {
             // сезон 2
 
-            var misson = new MissionForRace[15];
+            var mission = new MissionForRace[15];
 
             // The Global missions here take the season id 1 and the race index as their last two
             // arguments; copying a line to another slot means updating both.
-            misson[0] = new MissionForRace()
+            mission[0] = new MissionForRace()
                 .Add(new MainMissions.LongDistanceTansportation())
                 .Add(new GlobalLongCargoTransportationColorStore(11, 1, Game.StoreColor.Yellow, 1, 0))
                 .Add(new LongDistanceTansportation(1));
 
             // Main speed missions take three rising thresholds, here 41, 45 and 48.
-            misson[1] = new MissionForRace()
+            mission[1] = new MissionForRace()
                 .Add(new MainMissions.SpeedTransportation(41f, 45f, 48))
                 .Add(new CargoTransportation(4))
                 .Add(new GlobalCargoTransportationColorStore(16, Game.StoreColor.Purple, 1, 1));
 
-            misson[2] = new MissionForRace()
+            mission[2] = new MissionForRace()
                 .Add(new MainMissions.CargoTransportation())
                 .Add(new GlobalNumberOfSuccessfulRaces(12, 1, 2))
                 .Add(new SpeedTransportation(40));
 
-            misson[3] = new MissionForRace()
+            mission[3] = new MissionForRace()
                 .Add(new MainMissions.LongDistanceTansportation())
                 .Add(new CarWithColor(Cars.DesignColorPart.Color23, CarPart.Wheel))
                 .Add(new CargoTransportation(4));
 
-            misson[4] = new MissionForRace()
+            mission[4] = new MissionForRace()
                 .Add(new MainMissions.CargoTransportation())
                 .Add(new CargoTransportationColorStore(2, Game.StoreColor.Red))
                 .Add(new GlobalCargoTransportation(30, 1, 4));
 
-            misson[5] = new MissionForRace()
+            mission[5] = new MissionForRace()
                 .Add(new MainMissions.SpeedTransportation(48f, 50f, 52f))
                 .Add(new SpeedTransportation(47))
                 .Add(new NeedCar(1));
 
-            misson[6] = new MissionForRace()
+            mission[6] = new MissionForRace()
                 .Add(new MainMissions.CargoTransportation())
                 .Add(new CargoTransportationColorStore(3, Game.StoreColor.Green))
                 .Add(new GlobalNumberOfSuccessfulRaces(10, 1, 6));
 
-            misson[7] = new MissionForRace()
+            mission[7] = new MissionForRace()
                 .Add(new MainMissions.SpeedTransportation(41f, 46f, 49f))
                 .Add(new GlobalCargoTransportationColorStore(18, Game.StoreColor.Yellow, 1, 7))
                 .Add(new CargoTransportation(5));
 
-            misson[8] = new MissionForRace()
+            mission[8] = new MissionForRace()
                 .Add(new MainMissions.LongDistanceTansportation())
                 .Add(new GlobalLongCargoTransportationColorStore(16, 0, Game.StoreColor.Red, 1, 8))
                 .Add(new LongCargoTransportationColorStore(1, 2, Game.StoreColor.Green));
 
-            misson[9] = new MissionForRace()
+            mission[9] = new MissionForRace()
                 .Add(new MainMissions.SpeedTransportation(41f, 46f, 49f))
                 .Add(new GlobalCargoTransportation(18, 1, 9))
                 .Add(new CargoTransportationColorStore(2, Game.StoreColor.Yellow));
                 
-            misson[10] = new MissionForRace()
+            mission[10] = new MissionForRace()
                 .Add(new MainMissions.CargoTransportation())
                 .Add(new SpeedTransportation(44f))
                 .Add(new GlobalNumberOfSuccessfulRaces(16, 1, 10));
 
-            misson[11] = new MissionForRace()
+            mission[11] = new MissionForRace()
                 .Add(new MainMissions.CargoTransportation())
                 .Add(new CarWithColor(Cars.DesignColorPart.Color25, CarPart.Any))
                 .Add(new GlobalCargoTransportation(24, 1, 11));
 
-            misson[12] = new MissionForRace()
+            mission[12] = new MissionForRace()
                 .Add(new MainMissions.CargoTransportation())
                 .Add(new CargoTransportationColorStore(3, Game.StoreColor.Purple))
                 .Add(new SpeedTransportation(38));
 
-            misson[13] = new MissionForRace()
+            mission[13] = new MissionForRace()
                 .Add(new MainMissions.LongDistanceTansportation())
                 .Add(new LongDistanceTansportation(1))
                 .Add(new NeedCar(4));
 
-            misson[14] = new MissionForRace()
+            mission[14] = new MissionForRace()
                 .Add(new MainMissions.SpeedTransportation(42f, 46f, 50))
                 .Add(new CargoTransportation(5))
                 .Add(new GlobalCargoTransportation(64, 1, 14));
 
-            return misson;
+            return mission;
         }
 
         /// <summary>

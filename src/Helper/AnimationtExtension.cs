@@ -73,9 +73,9 @@ namespace Assets.Scripts.Helper
             var timeAtLastFrame = Time.realtimeSinceStartup;
             while (isPlaying)
             {
-                var _timeAtCurrentFrame = Time.realtimeSinceStartup;
-                var deltaTime = _timeAtCurrentFrame - timeAtLastFrame;
-                timeAtLastFrame = _timeAtCurrentFrame;
+                var timeAtCurrentFrame = Time.realtimeSinceStartup;
+                var deltaTime = timeAtCurrentFrame - timeAtLastFrame;
+                timeAtLastFrame = timeAtCurrentFrame;
 
                 progressTime += deltaTime;
                 // Play, Sample, then Stop applies a single reversed pose without letting the clip

@@ -203,7 +203,7 @@ namespace Assets.Scripts.Menu
                     
                     if (isChangedCar || forceReload)
                     {
-                        ChangeCarController.RelaodCars();
+                        ChangeCarController.ReloadCars();
                     }
                     break;
                 case CarsMenuState.UpdateCharacteristic:

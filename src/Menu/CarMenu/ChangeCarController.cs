@@ -46,7 +46,7 @@ namespace Assets.Scripts.Menu.CarMenu
         public Vector2 SelectCarDefaultPosition { get; private set; }
 
         /// <summary>
-        /// Taken from the instance in the selected slot, so it fails until RelaodCars has run.
+        /// Taken from the instance in the selected slot, so it fails until ReloadCars has run.
         /// </summary>
         public EditorDesignCar CurrentEditorDesignCar
         {
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Menu.CarMenu
                 _cars.Add(carModelGo);
             }
 
-            RelaodCars();
+            ReloadCars();
         }
 
         public int[] FilterCars { get; set; }
@@ -100,7 +100,7 @@ namespace Assets.Scripts.Menu.CarMenu
         /// Clears all three slots and rebuilds them around the saved car, or the first filtered
         /// car.
         /// </summary>
-        public void RelaodCars()
+        public void ReloadCars()
         {
             if (PreviousCar.transform.childCount > 0)
             {

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Menu.MessageBox
         /// The value -1 differs from any real countdown, so the first OnGUI call always draws the
         /// text.
         /// </summary>
-        private float _oldLeftTimeSecForUpdat = -1;
+        private float _oldLeftTimeSecForUpdate = -1;
 
         void Start()
         {
@@ -77,11 +77,11 @@ namespace Assets.Scripts.Menu.MessageBox
             float leftTimeSecForUpdate = PetrolController.LeftTimeSecForUpdate;
             // OnGUI runs several times a frame, so the text is rebuilt only when the countdown
             // moves by at least one second.
-            if (Math.Abs(_oldLeftTimeSecForUpdat - leftTimeSecForUpdate) < 1)
+            if (Math.Abs(_oldLeftTimeSecForUpdate - leftTimeSecForUpdate) < 1)
             {
                 return;
             }
-            _oldLeftTimeSecForUpdat = leftTimeSecForUpdate;
+            _oldLeftTimeSecForUpdate = leftTimeSecForUpdate;
 
             if (!IncreaseText.enabled)
             {

@@ -16,9 +16,9 @@ namespace Assets.Scripts.Missions.MissionItems.MainMissions
 
         public void EndGame(IGameInfo gameInfo)
         {
-            var willDelivere = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
+            var count = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
             // Fraction of all cargo delivered, e.g. 6 of 8 gives 0.75.
-            Result = (float)willDelivere / gameInfo.CountCargoItems;
+            Result = (float)count / gameInfo.CountCargoItems;
         }
     }
 }

@@ -23,9 +23,9 @@ namespace Assets.Scripts.Missions.MissionItems.MainMissions
         public void EndGame(IGameInfo gameInfo)
         {
             Result = 0;
-            var willDelivere = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
+            var count = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
             // No cargo delivered scores zero however fast the race was.
-            if (willDelivere <= 0) return;
+            if (count <= 0) return;
             // Limits are checked tightest first, so timeSec1 should be the smallest.
             if (_timeSec1 >= gameInfo.GameTime)
                 Result = 1;

@@ -20,9 +20,9 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
         public void EndGame(IGameInfo gameInfo)
         {
-            var willDelivere = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
+            var count = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
             // Can go above 1, e.g. 6 delivered of 4 gives 1.5.
-            Result = (float)willDelivere / _countItems;
+            Result = (float)count / _countItems;
         }
     }
 }

@@ -25,9 +25,9 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
         public void EndGame(IGameInfo gameInfo)
         {
             // Counts only cargo of the given store colour over all checkpoints.
-            var willDelivere = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count(c => c.Color == _color));
+            var count = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count(c => c.Color == _color));
             // Like the plain count, this can exceed 1.
-            Result = (float)willDelivere / _count;
+            Result = (float)count / _count;
         }
     }
 }

@@ -19,9 +19,9 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
             _raceId = raceId;
             _seasonId = seasonId;
             _target = target;
-            var previosResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(seasonId));
+            var previousResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(seasonId));
             // Saved progress starts the count, so the description shows it before the race.
-            _current = previosResult[raceId];
+            _current = previousResult[raceId];
         }
 
         public override void CreateDescription()
@@ -32,19 +32,19 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
         public void EndGame(IGameInfo gameInfo)
         {
-            var willDelivere = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
+            var count = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count);
             // Nothing is saved when no cargo was delivered, and Result stays at its start value.
-            if (willDelivere <= 0) return;
-            _current += willDelivere;
+            if (count <= 0) return;
+            _current += count;
             // Clamped to the target, which keeps the byte-sized saved value in range if the target
             // is 255 or less.
             if (_current > _target)
                 _current = _target;
             Result = (float)_current / _target;
             // Saved data is read again so entries of other races are kept.
-            var previosResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(_seasonId));
-            previosResult[_raceId] = (byte)_current;
-            Configuration.SetRacesTaskValue(_seasonId, Convert.ToBase64String(previosResult));
+            var previousResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(_seasonId));
+            previousResult[_raceId] = (byte)_current;
+            Configuration.SetRacesTaskValue(_seasonId, Convert.ToBase64String(previousResult));
             // Rebuilt so the shown progress matches the saved count.
             CreateDescription();
         }

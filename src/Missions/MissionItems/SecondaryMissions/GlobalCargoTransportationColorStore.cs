@@ -23,10 +23,10 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
             _seasonId = seasonId;
             _target = target;
             _color = color;
-            var previosResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(seasonId));
+            var previousResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(seasonId));
             // Reads the same slot as the plain global task, so a race should hold only one of the
             // two.
-            _current = previosResult[raceId];
+            _current = previousResult[raceId];
         }
 
         public override void CreateDescription()
@@ -39,18 +39,18 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
         public void EndGame(IGameInfo gameInfo)
         {
-            var willDelivere = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count(c => c.Color == _color));
+            var count = gameInfo.CountCargoItemsDelivered.Sum(s => s.Count(c => c.Color == _color));
             // No progress or save when no cargo of this colour arrived.
-            if (willDelivere <= 0) return;
-            _current += willDelivere;
+            if (count <= 0) return;
+            _current += count;
             // Capped so the count stays at the target and fits the saved byte.
             if (_current > _target)
                 _current = _target;
             Result = (float)_current / _target;
             // Read again to keep the other races' bytes before saving.
-            var previosResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(_seasonId));
-            previosResult[_raceId] = (byte)_current;
-            Configuration.SetRacesTaskValue(_seasonId, Convert.ToBase64String(previosResult));
+            var previousResult = Convert.FromBase64String(Configuration.GetRacesTaskValue(_seasonId));
+            previousResult[_raceId] = (byte)_current;
+            Configuration.SetRacesTaskValue(_seasonId, Convert.ToBase64String(previousResult));
             // Description shows the new running total.
             CreateDescription();
         }
