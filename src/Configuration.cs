@@ -291,10 +291,10 @@ namespace Assets.Scripts
                 return new Version(0, 0, 0);
             var regex = new System.Text.RegularExpressions.Regex(@"^v(\d+)\.(\d+)\-(\d+)\-",
                 System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            System.Text.RegularExpressions.Match math = regex.Match(value);
-            return new Version(int.Parse(math.Groups[1].Value),
-                int.Parse(math.Groups[2].Value),
-                int.Parse(math.Groups[3].Value));
+            System.Text.RegularExpressions.Match match = regex.Match(value);
+            return new Version(int.Parse(match.Groups[1].Value),
+                int.Parse(match.Groups[2].Value),
+                int.Parse(match.Groups[3].Value));
         }
 
         public static void Load()

@@ -14,12 +14,12 @@ namespace Assets.Scripts.Common
         public event Completed Completed;
 
         /// <summary>
-        /// Имя анимации выхода
+        /// Имя анимации входа
         /// </summary>
         public string BeginAnimationName;
 
         /// <summary>
-        /// Имя аниации входа
+        /// Имя анимации выхода
         /// </summary>
         public string EndAnimationName;
 

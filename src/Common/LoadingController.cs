@@ -65,12 +65,12 @@ namespace Assets.Scripts.Common
             GC.WaitForPendingFinalizers();
             yield return new WaitForSeconds(0.1f * Time.timeScale);
 
-            var loadSceneSceneResult = SceneManager.LoadSceneAsync(name, LoadSceneMode.Single);
+            var loadSceneResult = SceneManager.LoadSceneAsync(name, LoadSceneMode.Single);
             // With activation held back, progress stops at 0.9, which is why the loop below waits
             // for 0.9 and not 1.
-            loadSceneSceneResult.allowSceneActivation = false;
+            loadSceneResult.allowSceneActivation = false;
 
-            while (loadSceneSceneResult.progress < 0.9f)
+            while (loadSceneResult.progress < 0.9f)
             {
                 if (delay.HasValue)
                 {
@@ -110,9 +110,9 @@ namespace Assets.Scripts.Common
             {
                 Time.timeScale = 1.0f;
             }
-            loadSceneSceneResult.allowSceneActivation = true;
+            loadSceneResult.allowSceneActivation = true;
             // The scene can be set active only once activation has loaded it.
-            while (!loadSceneSceneResult.isDone)
+            while (!loadSceneResult.isDone)
             {
                 yield return null;
             }

@@ -20,9 +20,9 @@ namespace Assets.Scripts.Common
         // Update is called once per frame
         private void Update()
         {
-            var v3 = _camera.ScreenToWorldPoint(Input.mousePosition);
+            var worldPoint = _camera.ScreenToWorldPoint(Input.mousePosition);
             // A zero direction returns the collider that contains the point itself.
-            var hit = Physics2D.Raycast(v3, Vector2.zero);
+            var hit = Physics2D.Raycast(worldPoint, Vector2.zero);
             if (hit.collider != null)
             {
                 // Sent on every frame while hovered, not only on entry, so receivers must tolerate

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Controls
     [AddComponentMenu("UI/Extensions/Interactable Text For Button")]
     public class InteractableTextForButton : MonoBehaviour
     {
-        public float InteractableAlpha = Style.NotInertAlpha;
+        public float InteractableAlpha = Style.InertAlpha;
 
         Button _button;
 

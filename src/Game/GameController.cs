@@ -91,8 +91,8 @@ namespace Assets.Scripts.Game {
 
                 // Without a pause button the pedals sit 50 pixels in from the bottom corners: gas
                 // bottom-right, brake bottom-left.
-                var gazTransform = new Vector3(camera.pixelWidth - 50, 50);
-                var pointGas = camera.ScreenToWorldPoint(gazTransform);
+                var gasTransform = new Vector3(camera.pixelWidth - 50, 50);
+                var pointGas = camera.ScreenToWorldPoint(gasTransform);
 
                 var brakeTransform = new Vector3(50, 50);
                 var pointBrake = camera.ScreenToWorldPoint(brakeTransform);

@@ -36,9 +36,9 @@ namespace Assets.Scripts.Game {
 
             // && binds tighter than ||, so the key alone is enough and the mouse counts only while
             // over the pedal.
-            bool green = _isMouseEnter && Input.GetMouseButton(0) || _isKeyEnter;
-            if (!green && _angle <= 0f) return;
-            if (!green) {
+            bool isPressed = _isMouseEnter && Input.GetMouseButton(0) || _isKeyEnter;
+            if (!isPressed && _angle <= 0f) return;
+            if (!isPressed) {
                 if (_angle < 0f) return;
                 _angle -= SpeedAngle*Time.deltaTime;
             } else {

@@ -37,14 +37,14 @@ namespace Assets.Scripts.GlobalSettings
 			return 0;
 		}
 
-		public static Single GetBonusByIndex(Int32 countDayBonus)
+		public static Single GetBonusByIndex(Int32 index)
 		{
-			if (countDayBonus < 0)
+			if (index < 0)
 				throw new IndexOutOfRangeException();
 
 			// Streaks longer than the table keep getting the last reward.
-			var idx = countDayBonus < DayBonusItems.Length
-				? countDayBonus
+			var idx = index < DayBonusItems.Length
+				? index
 				: DayBonusItems.Length - 1;
 			return DayBonusItems[idx];
 		}

@@ -9,8 +9,8 @@ namespace Assets.Scripts.GlobalSettings {
         /// <summary>
         /// Alpha 0.5 for the half-transparent variants below.
         /// </summary>
-        public static readonly float NotInertAlpha = 0.5f;
-        public static readonly Color InertGreenColor = new Color(GreenColor.r, GreenColor.g, GreenColor.b, NotInertAlpha);
-        public static readonly Color InertGoldColor = new Color(GoldColor.r, GoldColor.g, GoldColor.b, NotInertAlpha);
+        public static readonly float InertAlpha = 0.5f;
+        public static readonly Color InertGreenColor = new Color(GreenColor.r, GreenColor.g, GreenColor.b, InertAlpha);
+        public static readonly Color InertGoldColor = new Color(GoldColor.r, GoldColor.g, GoldColor.b, InertAlpha);
     }
 }

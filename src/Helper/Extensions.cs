@@ -19,9 +19,9 @@ namespace Assets.Scripts.Helper
             // The flag must be of the source's enum type; a combination of its flags is allowed.
             if (flag.GetType() != source.GetType())
                 throw new ArgumentException(string.Format("Enumeration type mismatch.  The flag is of type '{0}', was expecting '{1}'.", flag.GetType(), source.GetType()));
-            ulong num1 = Convert.ToUInt64(source);
-            ulong num2 = Convert.ToUInt64(flag);
-            return (num1 & num2) == num2;
+            ulong sourceValue = Convert.ToUInt64(source);
+            ulong flagValue = Convert.ToUInt64(flag);
+            return (sourceValue & flagValue) == flagValue;
         }
 
         public static string CoinsToString(this int coins)

@@ -25,20 +25,19 @@ namespace Assets.Scripts.Menu
         private void Start()
         {
             var currentTimeDate = DateTime.Now;
-            // Despite the name, this value is in seconds since Constans.StartDate, and it is
-            // stored in OldDateSetPetrolValue.
-            var totalMinutes = (float) (currentTimeDate - Constans.StartDate).TotalSeconds;
+            // Seconds since Constans.StartDate, the unit stored in OldDateSetPetrolValue.
+            var totalSeconds = (float) (currentTimeDate - Constans.StartDate).TotalSeconds;
         
             // A full tank only resets the timestamp, so time spent full is not counted later.
             if (Configuration.PetrolValue >= 1000f)
             {
                 Configuration.PetrolValue = 1000f;
-                Configuration.OldDateSetPetrolValue = totalMinutes;
+                Configuration.OldDateSetPetrolValue = totalSeconds;
                 return;
             }
 
             var oldDatePetrol = Configuration.OldDateSetPetrolValue;
-            var secondsAfterLaunching = (float) Math.Truncate(totalMinutes - oldDatePetrol);
+            var secondsAfterLaunching = (float) Math.Truncate(totalSeconds - oldDatePetrol);
             // This is the refill earned while the app was closed. Example: 1500 s / 300 × 0.01 ×
             // 1000 = 50 units.
             var result = (secondsAfterLaunching/TimeDelaySec)* PercentStep * 1000f;
@@ -50,8 +49,8 @@ namespace Assets.Scripts.Menu
             {
                 Configuration.PetrolValue += result;
             }
-            Configuration.OldDateSetPetrolValue = totalMinutes;
-            Debug.Log("Start petrol result: " + result + " PetrolValue: " + Configuration.PetrolValue + " totalMinutes: " + totalMinutes);
+            Configuration.OldDateSetPetrolValue = totalSeconds;
+            Debug.Log("Start petrol result: " + result + " PetrolValue: " + Configuration.PetrolValue + " totalSeconds: " + totalSeconds);
         }
         #endregion
 

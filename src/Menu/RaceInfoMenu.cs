@@ -97,35 +97,35 @@ namespace Assets.Scripts.Menu
         /// </summary>
         public void SetCups(RaceProgress raceProgress)
         {
-            Sprite cupOpenSprite = SpriteCache.GetSprite("SpriteSheets/MenuMapInfo", "cup_0");
-            Sprite cupCloseSprite = SpriteCache.GetSprite("SpriteSheets/MenuMapInfo", "cup_1");
+            Sprite emptyCupSprite = SpriteCache.GetSprite("SpriteSheets/MenuMapInfo", "cup_0");
+            Sprite fullCupSprite = SpriteCache.GetSprite("SpriteSheets/MenuMapInfo", "cup_1");
             if (raceProgress.HasFlag(RaceProgress.OpenStar1))
             {
-                Cups[0].sprite = cupCloseSprite;
-                Cups[1].sprite = cupOpenSprite;
-                Cups[2].sprite = cupOpenSprite;
+                Cups[0].sprite = fullCupSprite;
+                Cups[1].sprite = emptyCupSprite;
+                Cups[2].sprite = emptyCupSprite;
             }
             else if (raceProgress.HasFlag(RaceProgress.OpenStar2))
             {
-                Cups[0].sprite = cupCloseSprite;
-                Cups[1].sprite = cupCloseSprite;
-                Cups[2].sprite = cupOpenSprite;
+                Cups[0].sprite = fullCupSprite;
+                Cups[1].sprite = fullCupSprite;
+                Cups[2].sprite = emptyCupSprite;
             }
             else if (raceProgress.HasFlag(RaceProgress.OpenStar3))
             {
-                Cups[0].sprite = cupCloseSprite;
-                Cups[1].sprite = cupCloseSprite;
-                Cups[2].sprite = cupCloseSprite;
+                Cups[0].sprite = fullCupSprite;
+                Cups[1].sprite = fullCupSprite;
+                Cups[2].sprite = fullCupSprite;
             }
             else
             {
-                Cups[0].sprite = cupOpenSprite;
-                Cups[1].sprite = cupOpenSprite;
-                Cups[2].sprite = cupOpenSprite;
+                Cups[0].sprite = emptyCupSprite;
+                Cups[1].sprite = emptyCupSprite;
+                Cups[2].sprite = emptyCupSprite;
             }
 
-            Cups[3].sprite = raceProgress.HasFlag(RaceProgress.OpenStar4) ? cupCloseSprite : cupOpenSprite;
-            Cups[4].sprite = raceProgress.HasFlag(RaceProgress.OpenStar5) ? cupCloseSprite : cupOpenSprite;
+            Cups[3].sprite = raceProgress.HasFlag(RaceProgress.OpenStar4) ? fullCupSprite : emptyCupSprite;
+            Cups[4].sprite = raceProgress.HasFlag(RaceProgress.OpenStar5) ? fullCupSprite : emptyCupSprite;
         }
 
         private void Update()

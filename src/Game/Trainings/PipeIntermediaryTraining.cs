@@ -7,7 +7,7 @@ namespace Assets.Scripts.Game.Trainings {
     /// Intermediate pipe unloading hint, run until that lesson has succeeded once.
     /// </summary>
     public class PipeIntermediaryTraining : BaseTraining {
-        private BaseTrainingItem _loadingZoneInfo;
+        private BaseTrainingItem _unloadingZoneInfo;
         private TrainingManager _trainingManager;
         private bool _isFirst;
 
@@ -16,10 +16,10 @@ namespace Assets.Scripts.Game.Trainings {
             // Disabled once passed or without the hint object, before any event is subscribed.
             enabled = !Configuration.IsIntermediateUnloadingTrainingSuccess;
 
-            var loadingZoneInfo = GameObject.FindGameObjectsWithTag("Training").FirstOrDefault(s => s.name == "PipeIntermediaryTraining");
-            if (loadingZoneInfo != null) {
-                _loadingZoneInfo = loadingZoneInfo.GetComponent<BaseTrainingItem>();
-                loadingZoneInfo.gameObject.SetActive(false);
+            var unloadingZoneInfo = GameObject.FindGameObjectsWithTag("Training").FirstOrDefault(s => s.name == "PipeIntermediaryTraining");
+            if (unloadingZoneInfo != null) {
+                _unloadingZoneInfo = unloadingZoneInfo.GetComponent<BaseTrainingItem>();
+                unloadingZoneInfo.gameObject.SetActive(false);
             }
             else {
                 enabled = false;
@@ -44,14 +44,14 @@ namespace Assets.Scripts.Game.Trainings {
             switch (state) {
                 case TrainingGameState.Game:
                     // The hint shows on the way to the first unloading and hides after it.
-                    if (_loadingZoneInfo != null) {
-                        _loadingZoneInfo.SetActive(!_isFirst);
+                    if (_unloadingZoneInfo != null) {
+                        _unloadingZoneInfo.SetActive(!_isFirst);
                     }
                     _trainingManager.BackButtonArrow.SetActive(false);
                     break;
                 case TrainingGameState.Unloading:
-                    if (_loadingZoneInfo != null) {
-                        _loadingZoneInfo.SetActive(true);
+                    if (_unloadingZoneInfo != null) {
+                        _unloadingZoneInfo.SetActive(true);
                     }
                     // The back arrow is shown on the first unloading only; later unloadings show
                     // just the hint.

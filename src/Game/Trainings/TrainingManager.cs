@@ -69,8 +69,8 @@ namespace Assets.Scripts.Game.Trainings
 		/// </summary>
 		private void FirstUpdate()
 		{
-			BaseTraining[] test = gameObject.GetComponents<BaseTraining>();
-			enabled = test.Any(s => s.enabled);
+			BaseTraining[] trainings = gameObject.GetComponents<BaseTraining>();
+			enabled = trainings.Any(s => s.enabled);
 
 			if (this.enabled)
 			{

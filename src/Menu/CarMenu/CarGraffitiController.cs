@@ -151,9 +151,9 @@ namespace Assets.Scripts.Menu.CarMenu
             {
                 // A graffiti with no colours resets the stored colour to 0 and hides the colour
                 // panel.
-                int idefaultColor = 0;
-                CarSpecificationHelper.Set(currentCarId, (int)CarSpecificationsType.GraffitiColor, idefaultColor);
-                CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffitiColor(idefaultColor);
+                int defaultColor = 0;
+                CarSpecificationHelper.Set(currentCarId, (int)CarSpecificationsType.GraffitiColor, defaultColor);
+                CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffitiColor(defaultColor);
                 PaletteColors.transform.parent.transform.parent.gameObject.SetActive(false);
             }
         }

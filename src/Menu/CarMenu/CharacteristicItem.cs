@@ -105,28 +105,28 @@ namespace Assets.Scripts.Menu.CarMenu
 
         void OnChangeLanguage(LanguageManager languageManager)
         {
-            string cha;
+            string titleKey;
             switch (CharacteristicType)
             {
                 case Characteristic.CarEngine:
-                    cha = "CarMenu.Engine";
+                    titleKey = "CarMenu.Engine";
                     break;
                 case Characteristic.Transmission:
-                    cha = "CarMenu.Transmission";
+                    titleKey = "CarMenu.Transmission";
                     break;
                 case Characteristic.Suspension:
-                    cha = "CarMenu.Suspension";
+                    titleKey = "CarMenu.Suspension";
                     break;
                 case Characteristic.Wheels:
-                    cha = "CarMenu.Wheel";
+                    titleKey = "CarMenu.Wheel";
                     break;
                 case Characteristic.FuelConsumption:
-                    cha = "CarMenu.FuelConsumption";
+                    titleKey = "CarMenu.FuelConsumption";
                     break;
                 default:
                     throw new NotImplementedException("Unknown type CharacteristicType: " + CharacteristicType);
             }
-            TitleText.text = languageManager.GetTextValue(cha);
+            TitleText.text = languageManager.GetTextValue(titleKey);
         }
 
         public int GetPrice()

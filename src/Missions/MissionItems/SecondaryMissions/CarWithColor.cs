@@ -23,14 +23,14 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
         public void EndGame(IGameInfo gameInfo)
         {
-            // Any part passes if body, rim or barrel has the colour.
+            // Any part passes if body, cabin or wheels has the colour.
             if (_carPart == CarPart.Any)
             {
                 // 5, 6 and 7 are the specification keys read for the three paintable parts.
                 var colorWithBody = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 5);
-                var colorWithRim = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 6);
-                var colorWithBarrel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 7);
-                Result = colorWithBody == _color || colorWithRim == _color || colorWithBarrel == _color ? 1 : 0;
+                var colorWithCabin = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 6);
+                var colorWithWheel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 7);
+                Result = colorWithBody == _color || colorWithCabin == _color || colorWithWheel == _color ? 1 : 0;
             }
             else
             {

@@ -22,14 +22,14 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
         /// <summary>
         /// Only key 1 has a name; other keys throw when the description is built.
         /// </summary>
-        private string GetGraffitiName(int carId)
+        private string GetGraffitiName(int graffitiKey)
         {
-            switch (carId)
+            switch (graffitiKey)
             {
                 case 1:
                     return LanguageManager.Instance.GetTextValue("GraffitiName.Graffiti1");
                 default:
-                    throw new ArgumentOutOfRangeException("carId");
+                    throw new ArgumentOutOfRangeException("graffitiKey");
             }
         }
 

@@ -31,10 +31,10 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 		/// <summary>
 		/// Only keys 0 and 1 have a name here; other keys throw when the description is built.
 		/// </summary>
-		private string GetGraffitiName(int carId)
+		private string GetGraffitiName(int graffitiKey)
 		{
 			string value;
-			switch (carId)
+			switch (graffitiKey)
 			{
 				case 0:
 					value = LanguageManager.Instance.GetTextValue("GraffitiName.AnyGraffiti");
@@ -43,7 +43,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 					value = LanguageManager.Instance.GetTextValue("GraffitiName.Graffiti1");
 					break;
 				default:
-					throw new System.ArgumentOutOfRangeException("carId");
+					throw new System.ArgumentOutOfRangeException("graffitiKey");
 			}
 			return value;
 		}
