@@ -36,7 +36,7 @@ namespace Assets.Scripts
 
         public static Version GetCurrentVersion()
         {
-            return GetCurrentVersion("v1.0-271-gcb3116a");
+            return GetCurrentVersion(AppVersion.Version);
         }
 
         #region OpenCups
@@ -72,7 +72,7 @@ namespace Assets.Scripts
 
         public static float PetrolValue
         {
-            get { return PlayerPrefs.GetFloat("PetrolValue", 1000f); }
+            get { return PlayerPrefs.GetFloat("PetrolValue", Constans.PetrolValueMax); }
             set
             {
                 PlayerPrefs.SetFloat("PetrolValue", value);
@@ -338,7 +338,7 @@ namespace Assets.Scripts
                     CheckLocalData();
                     return;
                 }
-                CurrentVersion = "v1.0-271-gcb3116a";
+                CurrentVersion = AppVersion.Version;
             }
 
             if (isNewVersion)
@@ -361,16 +361,16 @@ namespace Assets.Scripts
             SetFirstRaces(1, "111111111111111");
             SetFirstRaces(2, "111111111111111111");
 
-            PetrolValue = 1000f;
+            PetrolValue = Constans.PetrolValueMax;
             const int startId = 0;
             byte[] specifications = new byte[] { 0, 0, 0, 0, 0, 8, 0, 8, 0, 0 };
             SetCarSpecifications(startId, Convert.ToBase64String(specifications));
             PurchasesHelper.BuyCar(startId);
-            PurchasesHelper.BuyDetail(startId, 5, specifications[5]);
-            PurchasesHelper.BuyDetail(startId, 7, specifications[7]);
-            PurchasesHelper.BuyDetail(startId, 5, 23);
-            PurchasesHelper.BuyDetail(startId, 7, 21);
-            PurchasesHelper.BuyDetail(startId, 8, 1);
+            PurchasesHelper.BuyDetail(startId, CarSpecificationHelper.DesignBodyKey, specifications[CarSpecificationHelper.DesignBodyKey]);
+            PurchasesHelper.BuyDetail(startId, CarSpecificationHelper.DesignWheelKey, specifications[CarSpecificationHelper.DesignWheelKey]);
+            PurchasesHelper.BuyDetail(startId, CarSpecificationHelper.DesignBodyKey, 23);
+            PurchasesHelper.BuyDetail(startId, CarSpecificationHelper.DesignWheelKey, 21);
+            PurchasesHelper.BuyDetail(startId, CarSpecificationHelper.DesignGraffitiKey, 1);
             //1
             const int startId1 = 1;
             specifications = new byte[] { 0, 0, 0, 0, 0, 11, 11, 11, 0, 0 };

@@ -31,11 +31,11 @@ namespace Assets.Scripts.Cars
         {
             // Groups 5 to 9 hold the look of the car; groups 0 to 4 hold upgrade levels read by
             // the car setting behaviours.
-            BodyKey = CarSpecificationHelper.Get(CarId, 5);
-            CabinKey = CarSpecificationHelper.Get(CarId, 6);
-            WheelKey = CarSpecificationHelper.Get(CarId, 7);
-            GraffitiKey = CarSpecificationHelper.Get(CarId, 8);
-            GraffitiColorKey = CarSpecificationHelper.Get(CarId, 9);
+            BodyKey = CarSpecificationHelper.Get(CarId, CarSpecificationHelper.DesignBodyKey);
+            CabinKey = CarSpecificationHelper.Get(CarId, CarSpecificationHelper.DesignCabinKey);
+            WheelKey = CarSpecificationHelper.Get(CarId, CarSpecificationHelper.DesignWheelKey);
+            GraffitiKey = CarSpecificationHelper.Get(CarId, CarSpecificationHelper.DesignGraffitiKey);
+            GraffitiColorKey = CarSpecificationHelper.Get(CarId, CarSpecificationHelper.DesignGraffitiColorKey);
 
             // Keys must be loaded before CreateCar, which applies them to the renderers.
             CreateCar();
@@ -47,11 +47,11 @@ namespace Assets.Scripts.Cars
         /// </summary>
         public virtual void SaveDesign()
         {
-            CarSpecificationHelper.Set(CarId, 5, BodyKey);
-            CarSpecificationHelper.Set(CarId, 6, CabinKey);
-            CarSpecificationHelper.Set(CarId, 7, WheelKey);
-            CarSpecificationHelper.Set(CarId, 8, GraffitiKey);
-            CarSpecificationHelper.Set(CarId, 9, GraffitiColorKey);
+            CarSpecificationHelper.Set(CarId, CarSpecificationHelper.DesignBodyKey, BodyKey);
+            CarSpecificationHelper.Set(CarId, CarSpecificationHelper.DesignCabinKey, CabinKey);
+            CarSpecificationHelper.Set(CarId, CarSpecificationHelper.DesignWheelKey, WheelKey);
+            CarSpecificationHelper.Set(CarId, CarSpecificationHelper.DesignGraffitiKey, GraffitiKey);
+            CarSpecificationHelper.Set(CarId, CarSpecificationHelper.DesignGraffitiColorKey, GraffitiColorKey);
         }
 
         protected virtual void CreateCar()

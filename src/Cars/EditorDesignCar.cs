@@ -1,4 +1,5 @@
 using Assets.Scripts.GlobalSettings;
+using Assets.Scripts.Helper;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -116,21 +117,20 @@ namespace Assets.Scripts.Cars
         public void OnSelectedBody()
         {
             Debug.Log("OnSelectedBody");
-            // The argument is the specification group of the selected part: 5 for the body, 6 for
-            // the cabin, 7 for the wheels.
-            OnChangeSelectedDesignPart(5);
+            // The argument is the specification key of the selected part.
+            OnChangeSelectedDesignPart(CarSpecificationHelper.DesignBodyKey);
         }
 
         public void OnSelectedCabin()
         {
             Debug.Log("OnSelectedCabin");
-            OnChangeSelectedDesignPart(6);
+            OnChangeSelectedDesignPart(CarSpecificationHelper.DesignCabinKey);
         }
 
         public void OnSelectedWheel()
         {
             Debug.Log("OnSelectedWheel");
-            OnChangeSelectedDesignPart(7);
+            OnChangeSelectedDesignPart(CarSpecificationHelper.DesignWheelKey);
         }
 
         #endregion

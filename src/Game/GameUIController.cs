@@ -189,8 +189,8 @@ namespace Assets.Scripts.Game {
             
             var characteristic = GlobalSettings.GlobalCarCharacteristics.GetCharacteristic(carId);
 
-            // Spec index 4 is read as the number of fuel-consumption upgrades bought for this car.
-            var count = CarSpecificationHelper.Get(carId, 4);
+            // The number of fuel-consumption upgrades bought for this car.
+            var count = CarSpecificationHelper.Get(carId, CarSpecificationHelper.FuelConsumptionKey);
 
             var max = characteristic.CountImprovements.PetrolConsumption;
 

@@ -468,9 +468,8 @@ namespace Assets.Scripts.Menu
 
             var carId = CarsMenu.ChangeCarController.CurrentCarId;
             var characteristic = GlobalCarCharacteristics.GetCharacteristic(carId);
-            // Index 4 is passed as it stands. Its result is the level handed to the fuel
-            // consumption calculation.
-            int level = CarSpecificationHelper.Get(carId, 4);
+            // The fuel upgrade level is handed to the fuel consumption calculation.
+            int level = CarSpecificationHelper.Get(carId, CarSpecificationHelper.FuelConsumptionKey);
             int improvement = characteristic.CountImprovements.PetrolConsumption;
             float value = characteristic.FuelConsumption.GetNormalValue(level, improvement);
 

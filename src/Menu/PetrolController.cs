@@ -29,9 +29,9 @@ namespace Assets.Scripts.Menu
             var totalSeconds = (float) (currentTimeDate - Constans.StartDate).TotalSeconds;
         
             // A full tank only resets the timestamp, so time spent full is not counted later.
-            if (Configuration.PetrolValue >= 1000f)
+            if (Configuration.PetrolValue >= Constans.PetrolValueMax)
             {
-                Configuration.PetrolValue = 1000f;
+                Configuration.PetrolValue = Constans.PetrolValueMax;
                 Configuration.OldDateSetPetrolValue = totalSeconds;
                 return;
             }
@@ -40,10 +40,10 @@ namespace Assets.Scripts.Menu
             var secondsAfterLaunching = (float) Math.Truncate(totalSeconds - oldDatePetrol);
             // This is the refill earned while the app was closed. Example: 1500 s / 300 × 0.01 ×
             // 1000 = 50 units.
-            var result = (secondsAfterLaunching/TimeDelaySec)* PercentStep * 1000f;
-            if (Configuration.PetrolValue + result > 1000f)
+            var result = (secondsAfterLaunching/TimeDelaySec)* PercentStep * Constans.PetrolValueMax;
+            if (Configuration.PetrolValue + result > Constans.PetrolValueMax)
             {
-                Configuration.PetrolValue = 1000f;
+                Configuration.PetrolValue = Constans.PetrolValueMax;
             }
             else
             {
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Menu
             {
                 // Seconds until the tank is full. Example: at 900 units, 100 / 10 × 300 = 3000 s.
                 // It never reports less than the time left to the next tick.
-                var totalTime = (1000 - Configuration.PetrolValue) / (1000f * PercentStep) * TimeDelaySec;
+                var totalTime = (Constans.PetrolValueMax - Configuration.PetrolValue) / (Constans.PetrolValueMax * PercentStep) * TimeDelaySec;
                 if (totalTime > LeftTimeSecForUpdate)
                 {
                     return totalTime;
@@ -91,10 +91,10 @@ namespace Assets.Scripts.Menu
             _currentTime = 0f;
             var currentTimeDate = DateTime.Now;
             var totalSeconds = (float)(currentTimeDate - Constans.StartDate).TotalSeconds;
-            var addedResult = PercentStep * 1000f;
-            if (Configuration.PetrolValue + addedResult >= 1000f)
+            var addedResult = PercentStep * Constans.PetrolValueMax;
+            if (Configuration.PetrolValue + addedResult >= Constans.PetrolValueMax)
             {
-                Configuration.PetrolValue = 1000f;
+                Configuration.PetrolValue = Constans.PetrolValueMax;
             }
             else
             {

@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Common;
+using Assets.Scripts.GlobalSettings;
 using Assets.Scripts.Helper;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,7 +35,7 @@ namespace Assets.Scripts.Menu
         void OnChangePetrol(float newValue)
         {
             // The fuel bar takes a fraction; a stored 1000 gives a full bar of 1.
-            Petrol.Value = newValue/1000;
+            Petrol.Value = newValue/Constans.PetrolValueMax;
         }
 
         void OnChangeBalance(int newBalance)

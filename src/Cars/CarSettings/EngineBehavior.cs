@@ -18,10 +18,9 @@ namespace Assets.Scripts.Cars.CarSettings
 
         public override void Apply(CarCharacteristic carCharacteristic)
         {
-            // Group 0 is the engine upgrade level, kept separately for each car.
-            const int spedAngineGroup = 0;
+            // The engine upgrade level is kept separately for each car.
             int countImprovements = carCharacteristic.CountImprovements.CarEngine;
-            int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, spedAngineGroup);
+            int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, CarSpecificationHelper.CarEngineKey);
 
             // Both values use the same engine level. The float version is used, so a step count of
             // 0 gives infinity or NaN instead of an exception.

@@ -14,11 +14,9 @@ namespace Assets.Scripts.Cars.CarSettings
 
         public override void Apply(CarCharacteristic carCharacteristic)
         {
-            // Group 4 is the fuel upgrade level, despite the constant's name, and it is matched
-            // against the PetrolConsumption step count.
-            const int suspensionGroup = 4;
+            // The fuel upgrade level is matched against the PetrolConsumption step count.
             int countImprovements = carCharacteristic.CountImprovements.PetrolConsumption;
-            int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, suspensionGroup);
+            int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, CarSpecificationHelper.FuelConsumptionKey);
 
             FuelConsumption = carCharacteristic.FuelConsumption.GetValue(currentImprovements, countImprovements);
         }

@@ -11,9 +11,8 @@ namespace Assets.Scripts.Cars.CarSettings
 
 	    public override void Apply(CarCharacteristic carCharacteristic)
 	    {
-	        const int suspensionGroup = 3;
             int countImprovements = carCharacteristic.CountImprovements.Suspension;
-	        int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, suspensionGroup);
+	        int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, CarSpecificationHelper.SuspensionKey);
 
 	        // Joints are sorted by the name of the connected wheel so the scale factor below
 	        // always reaches the same wheel in the same order.

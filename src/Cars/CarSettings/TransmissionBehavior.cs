@@ -19,10 +19,8 @@ namespace Assets.Scripts.Cars.CarSettings
             // supply at least that many DistributionTorque ranges or the loop throws.
             DistributionTorque = new float[RigidbodyWheels.Length];
 
-            // Group 1 is the transmission upgrade level.
-            const int transmissionGroup = 1;
             int countImprovements = carCharacteristic.CountImprovements.Transmission;
-            int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, transmissionGroup);
+            int currentImprovements = CarSpecificationHelper.Get(carCharacteristic.CarId, CarSpecificationHelper.TransmissionKey);
 
             for (int i = 0; i < RigidbodyWheels.Length; i++)
             {

@@ -10,10 +10,9 @@ namespace Assets.Scripts.Cars.CarSettings
 
         public override void Apply(CarCharacteristic carCharacteristic)
         {
-            // Group 2 is the wheel upgrade level, which sets both bounciness and friction.
-            const int wheelGroup = 2;
+            // The wheel upgrade level sets both bounciness and friction.
             int countFrictionWheels = carCharacteristic.CountImprovements.FrictionWheels;
-            int currentFrictionWheels = CarSpecificationHelper.Get(carCharacteristic.CarId, wheelGroup);
+            int currentFrictionWheels = CarSpecificationHelper.Get(carCharacteristic.CarId, CarSpecificationHelper.WheelsKey);
 
             
             // A new material is created on each Apply and shared by all the wheel colliders of

@@ -26,8 +26,8 @@ namespace Assets.Scripts.Menu.CarMenu
 
         public virtual void Init()
         {
-            // Every Init starts on key 5, whatever key was active before.
-            ActiveCarPartKey = 5;
+            // Every Init starts on the body, whatever key was active before.
+            ActiveCarPartKey = Helper.CarSpecificationHelper.DesignBodyKey;
 
             // Each Init adds another handler, so Clear must run between two Init calls or
             // SetActiveCarPart fires twice.
@@ -51,26 +51,26 @@ namespace Assets.Scripts.Menu.CarMenu
         {
             CarsMenu.ChangeCarController.CurrentEditorDesignCar.Init();
 
-            // Every part except the active one is reset to index 0. Key 8 resets nothing, and any
-            // key outside 5–8 throws.
+            // Every part except the active one is reset to index 0. The graffiti key resets
+            // nothing, and any other key throws.
             switch (ActiveCarPartKey)
             {
-                case 5:
+                case Helper.CarSpecificationHelper.DesignBodyKey:
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetCabin(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetWheel(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffiti(0);
                     break;
-                case 6:
+                case Helper.CarSpecificationHelper.DesignCabinKey:
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetBody(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetWheel(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffiti(0);
                     break;
-                case 7:
+                case Helper.CarSpecificationHelper.DesignWheelKey:
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetBody(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetCabin(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffiti(0);
                     break;
-                case 8:
+                case Helper.CarSpecificationHelper.DesignGraffitiKey:
                     break;
                 default:
 					throw new System.NotImplementedException("Unknown ActiveCarPartKey: " + ActiveCarPartKey);

@@ -61,7 +61,7 @@ namespace Assets.Scripts.Menu.MessageBox
         {
             // 1000 is the full tank. At that level there is no countdown, so both texts are
             // hidden.
-            if (Configuration.PetrolValue >= 1000)
+            if (Configuration.PetrolValue >= Constans.PetrolValueMax)
             {
                 if (IncreaseText.enabled)
                 {
@@ -133,7 +133,7 @@ namespace Assets.Scripts.Menu.MessageBox
         public void OnBuyGasoline()
         {
             // A full tank is not refilled, so coins are not spent for nothing.
-            if (Math.Abs(Configuration.PetrolValue - 1000) < 0.001)
+            if (Math.Abs(Configuration.PetrolValue - Constans.PetrolValueMax) < 0.001)
                 return;
 
             if (Configuration.Coins >= BuyCoinsSettings.CoinsByVideoAdvFinished)
@@ -153,7 +153,7 @@ namespace Assets.Scripts.Menu.MessageBox
         {
             // The tank is filled to the cap rather than increased, and saved at once so the
             // purchase survives a crash.
-            Configuration.PetrolValue = 1000;
+            Configuration.PetrolValue = Constans.PetrolValueMax;
             Configuration.Save();
         }
 

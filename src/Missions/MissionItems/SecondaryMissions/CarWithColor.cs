@@ -26,10 +26,9 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
             // Any part passes if body, cabin or wheels has the colour.
             if (_carPart == CarPart.Any)
             {
-                // 5, 6 and 7 are the specification keys read for the three paintable parts.
-                var colorWithBody = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 5);
-                var colorWithCabin = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 6);
-                var colorWithWheel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, 7);
+                var colorWithBody = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignBodyKey);
+                var colorWithCabin = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignCabinKey);
+                var colorWithWheel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignWheelKey);
                 Result = colorWithBody == _color || colorWithCabin == _color || colorWithWheel == _color ? 1 : 0;
             }
             else

@@ -35,8 +35,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 
         public void EndGame(IGameInfo gameInfo)
         {
-            // Key 8 of the car specification holds the graffiti.
-            var graffitiKey = CarSpecificationHelper.Get(gameInfo.CarId, 8);
+            var graffitiKey = CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignGraffitiKey);
             Result = graffitiKey == _graffitiKey ? 1 : 0;
         }
     }
