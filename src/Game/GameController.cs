@@ -166,7 +166,7 @@ namespace Assets.Scripts.Game {
             _isEndGame = true;
 
             for (int i = 0; i < _raceController.UnloadingZones.Length; i++) {
-                CountCargoItemsDelivered[i].AddRange(_raceController.UnloadingZones[i].FinishedStores.Select(store => store));
+                CountCargoItemsDelivered[i].AddRange(_raceController.UnloadingZones[i].FinishedStores);
             }
 
             if (IsLoading) {

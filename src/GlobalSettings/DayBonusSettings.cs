@@ -18,10 +18,9 @@ namespace Assets.Scripts.GlobalSettings
 		/// </summary>
 		private static int GetIndexByDay(int countDayBonus)
 		{
-			var idx = countDayBonus - 1 < DayBonusItems.Length
+			return countDayBonus - 1 < DayBonusItems.Length
 				? countDayBonus - 1
 				: DayBonusItems.Length - 1;
-			return idx;
 		}
 
 		/// <summary>Get day of bonus</summary>
@@ -77,7 +76,7 @@ namespace Assets.Scripts.GlobalSettings
 			{
 				Debug.Log("CheckEveryDayBonus>>>currentDay - oldDay < 1 deltaDay: " + deltaDay.ToString("0.000"));
 				return;
-			};
+			}
 
 			// A missed day resets the streak; the increment below then starts it again at 1.
 			if (deltaDay >= 2)

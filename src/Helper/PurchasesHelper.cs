@@ -99,8 +99,7 @@ namespace Assets.Scripts.Helper
                 id = (carId * OffsetByCar) + 1 + (detailType * OffsetByDetails) + detailValue;
             }
 
-            var res = (char)id;
-            return res;
+            return (char)id;
         }
     }
 }

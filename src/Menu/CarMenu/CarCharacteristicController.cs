@@ -18,14 +18,12 @@ namespace Assets.Scripts.Menu.CarMenu
 
         public int GetCurrentCarId()
         {
-            var carId = CarsMenu.ChangeCarController.CurrentCarId;
-            return carId;
+            return CarsMenu.ChangeCarController.CurrentCarId;
         }
 
         public int GetCarPrice()
         {
-            var price = CarsMenu.ChangeCarController.CurrentEditorDesignCar.Price;
-            return price;
+            return CarsMenu.ChangeCarController.CurrentEditorDesignCar.Price;
         }
 
         /// <summary>

@@ -99,8 +99,7 @@ namespace Assets.Scripts.Menu.CarMenu
             PriceText.text = (currentStep == maxStep ? "---" : GetPrice().ToString());
             Image.sprite = SpriteCache.GetSprite(spriteName + (currentStep == maxStep ? "_max" : string.Empty));
 
-            var languageManager = LanguageManager.Instance;
-            OnChangeLanguage(languageManager);
+            OnChangeLanguage(LanguageManager.Instance);
         }
 
         void OnChangeLanguage(LanguageManager languageManager)
@@ -133,8 +132,7 @@ namespace Assets.Scripts.Menu.CarMenu
         {
             int carId = CarCharacteristicController.GetCurrentCarId();
             int currentStep = CarSpecificationHelper.Get(carId, (int)CharacteristicType);
-            int price = (int)(RatePrice * CarCharacteristicController.GetCarPrice() * (currentStep + 1) * (currentStep + 1) * 0.1f);
-            return price;
+            return (int)(RatePrice * CarCharacteristicController.GetCarPrice() * (currentStep + 1) * (currentStep + 1) * 0.1f);
         }
 
         public void Click()

@@ -175,8 +175,7 @@ namespace Assets.Scripts.Menu.CarMenu
         private float CalculateSpeed(CarCharacteristic carCharacteristic, int currentStep)
         {
             int maxStep = carCharacteristic.CountImprovements.CarEngine;
-            float speed = carCharacteristic.FullSpeed.GetNormalValue(currentStep, maxStep);
-            return speed;
+            return carCharacteristic.FullSpeed.GetNormalValue(currentStep, maxStep);
         }
 
         private float CalculatePassability(CarCharacteristic carCharacteristic, int currentStepEngine, int currentStepTransmission, int currentStepWheel, int currentStepSuspension)
@@ -202,14 +201,12 @@ namespace Assets.Scripts.Menu.CarMenu
             const float rateDampingRatio = 0.05f * rate;
             const float rateFrequency = 0.05f * 10f;
 
-            float value = motorTorque * rateMotorTorque
+            return motorTorque * rateMotorTorque
                 + distributionTorque * rateDistributionTorque
                 + wheelBounciness *  rateBounciness
                 + wheelFriction * rateFriction
                 + dampingRatio * rateDampingRatio
                 + frequency * rateFrequency;
-
-            return value;
         }
 
         private float CalculateFuelConsumption(CarCharacteristic carCharacteristic, int currentStep)

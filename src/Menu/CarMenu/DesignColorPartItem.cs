@@ -22,8 +22,7 @@ namespace Assets.Scripts.Menu.CarMenu
         {
             Key = key;
 
-            Color value = key.GetColor();
-            Panel.color = value;
+            Panel.color = key.GetColor();
             PriceIndicator.SetActive(RatePrice > 0 && !isBuy);
         }
         #endregion

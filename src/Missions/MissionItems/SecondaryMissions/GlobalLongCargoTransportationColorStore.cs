@@ -49,7 +49,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 			// Capped at the target so Result never exceeds 1, e.g. 8 of 5 delivered stores 5 and
 			// gives 1.0.
 			if (_current > _target) _current = _target;
-			Result = (float)_current / (float)_target;
+			Result = (float)_current / _target;
 
 			// The saved value is read again so bytes of other races written since construction are
 			// kept.

@@ -40,7 +40,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 			// Capped at the target, e.g. a target of 3 reached twice more still stores 3 and gives
 			// 1.0.
 			if (_current > _target) _current = _target;
-			Result = (float)_current / (float)_target;
+			Result = (float)_current / _target;
 
 			var value = Configuration.GetRacesTaskValue(_seasonId);
 			var bytes = Convert.FromBase64String(value);

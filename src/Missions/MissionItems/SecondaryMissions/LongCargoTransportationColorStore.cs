@@ -32,7 +32,7 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
 			var count = gameInfo.CountCargoItemsDelivered[_indexUnload].Count(c => c.Color == _color);
 			// Not capped, so delivering more than asked gives a Result above 1, e.g. 6 of 4 gives
 			// 1.5.
-			Result = (float)count / (float)_count;
+			Result = (float)count / _count;
 		}
 	}
 }
