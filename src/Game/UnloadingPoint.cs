@@ -16,10 +16,10 @@ namespace Assets.Scripts.Game
 			Store store = StoresController.Stores.FirstOrDefault(s => s.IsBlocked == false && s.IsLife && s.gameObject == other.gameObject);
 			if (store != null)
 			{
-				FinishedStore checking = FinishedStore;
-				if (checking != null)
+				FinishedStore handle = FinishedStore;
+				if (handle != null)
 				{
-					checking(store);
+					handle(store);
 				}
 				// Blocked after notifying, so handlers still see the store as it was on arrival.
 				store.IsBlocked = true;

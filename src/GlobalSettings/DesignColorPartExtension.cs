@@ -38,10 +38,10 @@ namespace Assets.Scripts.GlobalSettings
 		/// <returns></returns>
 		public static Color ConvertColor(UInt32 value)
 		{
-			// GetBytes follows machine byte order; on little-endian devices temp[3] is the high
+			// GetBytes follows machine byte order; on little-endian devices bytes[3] is the high
 			// byte, so the value reads as 0xRRGGBBAA.
-			var temp = BitConverter.GetBytes(value);
-			return new Color(temp[3] / 255.0f, temp[2] / 255.0f, temp[1] / 255.0f, temp[0] / 255.0f);
+			var bytes = BitConverter.GetBytes(value);
+			return new Color(bytes[3] / 255.0f, bytes[2] / 255.0f, bytes[1] / 255.0f, bytes[0] / 255.0f);
 		}
 
 		/// <summary>

@@ -16,22 +16,22 @@ namespace Assets.Scripts.Cars.CarSettings
 
 	        // Joints are sorted by the name of the connected wheel so the scale factor below
 	        // always reaches the same wheel in the same order.
-	        var wheels = Body.GetComponents<WheelJoint2D>().OrderBy(s => s.connectedBody.name).ToList();
+	        var joints = Body.GetComponents<WheelJoint2D>().OrderBy(s => s.connectedBody.name).ToList();
 
 	        // The first joint gets full values, the second 0.9, the third 0.8, and so on. From the
 	        // eleventh joint on the factor is zero or negative.
-	        float koef = 1;
-            foreach (WheelJoint2D wheel in wheels)
+	        float factor = 1;
+            foreach (WheelJoint2D joint in joints)
             {
                 var suspension = new JointSuspension2D
                                      {
-                                         dampingRatio = carCharacteristic.DampingRatio.GetValue(currentImprovements, countImprovements) * koef,
-                                         frequency = carCharacteristic.Frequency.GetValue(currentImprovements, countImprovements) * koef,
+                                         dampingRatio = carCharacteristic.DampingRatio.GetValue(currentImprovements, countImprovements) * factor,
+                                         frequency = carCharacteristic.Frequency.GetValue(currentImprovements, countImprovements) * factor,
                                          angle = 90
                                      };
-                koef -= 0.1f;
+                factor -= 0.1f;
 
-                wheel.suspension = suspension;
+                joint.suspension = suspension;
             }
 	    }
 	}

@@ -17,9 +17,9 @@ namespace Assets.Scripts.Menu.CarMenu
         {
             // Old items are destroyed at end of frame, so they still sit under the parent while
             // new ones are added.
-            foreach (Transform transform in PaletteParts.transform)
+            foreach (Transform child in PaletteParts.transform)
             {
-                Destroy(transform.gameObject);
+                Destroy(child.gameObject);
             }
 
             DesignColorPart[] parts;

@@ -23,9 +23,9 @@ namespace Assets.Scripts.Menu.CarMenu
 
         protected override void UpdatePalette()
         {
-            foreach (Transform transform in PaletteParts.transform)
+            foreach (Transform child in PaletteParts.transform)
             {
-                Destroy(transform.gameObject);
+                Destroy(child.gameObject);
             }
 
             DesignGraffitiPart[] parts;
@@ -115,9 +115,9 @@ namespace Assets.Scripts.Menu.CarMenu
                 // Shows the colour panel two levels above the palette container.
                 PaletteColors.transform.parent.transform.parent.gameObject.SetActive(true);
 
-                foreach (Transform transform in PaletteColors.transform)
+                foreach (Transform child in PaletteColors.transform)
                 {
-                    Destroy(transform.gameObject);
+                    Destroy(child.gameObject);
                 }
 
                 PaletteColors.GetComponent<RectTransform>().sizeDelta = new Vector2(partColors.Length*115, 74f);

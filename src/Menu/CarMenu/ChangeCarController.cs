@@ -236,24 +236,24 @@ namespace Assets.Scripts.Menu.CarMenu
         }
 
         /// <summary>
-        /// Same search backwards; next &lt; 0 means no earlier allowed car.
+        /// Same search backwards; previous &lt; 0 means no earlier allowed car.
         /// </summary>
         private void LoadPreviousCar()
         {
-            var next = _currentCarIndex - 1;
+            var previous = _currentCarIndex - 1;
             if (FilterCars != null)
             {
-                for (; next >= 0; next--)
+                for (; previous >= 0; previous--)
                 {
-                    var carId = _cars[next].GetComponent<BaseDesignCar>().CarId;
+                    var carId = _cars[previous].GetComponent<BaseDesignCar>().CarId;
                     if (FilterCars.Contains(carId))
                         break;
                 }
             }
 
-            if (next >= 0)
+            if (previous >= 0)
             {
-                var currentCar = Instantiate(_cars[next]);
+                var currentCar = Instantiate(_cars[previous]);
                 currentCar.transform.SetParent(PreviousCar.transform, false);
                 currentCar.GetComponent<BaseDesignCar>().Init();
                 PreviousButton.IsEnabled = true;
