@@ -104,7 +104,7 @@ namespace Assets.Scripts.Game {
 
             Time.timeScale = 0.0001f;
 
-            StartCoroutine(LoadingController.NavigateToAsync("LoadingMenu"));
+            StartCoroutine(LoadingController.NavigateToAsync(LoadingController.LoadingMenuName));
         }
 
         public void OnPause() {
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Game {
 
             Time.timeScale = 0.0001f;
 
-            StartCoroutine(LoadingController.NavigateToAsync("LoadingMenu"));
+            StartCoroutine(LoadingController.NavigateToAsync(LoadingController.LoadingMenuName));
         }
 
         public void OnRestart() {
@@ -199,12 +199,12 @@ namespace Assets.Scripts.Game {
             // If this restart would use the last fuel, the player is sent to the menu and no fuel
             // is taken. Otherwise the consumption is taken, cut to an int.
             if (Configuration.PetrolValue - consumption <= 0f) {
-                StartCoroutine(LoadingController.NavigateToAsync("LoadingMenu"));
+                StartCoroutine(LoadingController.NavigateToAsync(LoadingController.LoadingMenuName));
             }
             else {
                 Configuration.PetrolValue -= (int)consumption;
 
-                StartCoroutine(LoadingController.NavigateToAsync("LoadingGame"));
+                StartCoroutine(LoadingController.NavigateToAsync(LoadingController.LoadingGameName));
             }
         }
 

@@ -156,7 +156,7 @@ namespace Assets.Scripts.Menu
 
         private void LoadingGame()
         {
-            StartCoroutine(LoadingController.NavigateToAsync("LoadingGame"));
+            StartCoroutine(LoadingController.NavigateToAsync(LoadingController.LoadingGameName));
         }
 
         public void OnNext()
