@@ -470,8 +470,8 @@ namespace Assets.Scripts.Menu
             var characteristic = GlobalCarCharacteristics.GetCharacteristic(carId);
             // The fuel upgrade level is handed to the fuel consumption calculation.
             int level = CarSpecificationHelper.Get(carId, CarSpecificationHelper.FuelConsumptionKey);
-            int improvement = characteristic.CountImprovements.PetrolConsumption;
-            float value = characteristic.FuelConsumption.GetNormalValue(level, improvement);
+            int countImprovements = characteristic.CountImprovements.PetrolConsumption;
+            float value = characteristic.FuelConsumption.GetNormalValue(level, countImprovements);
 
             // The tank must hold strictly more than one race costs. For example, 30 fuel with a
             // cost of 30 opens the buy dialog instead of starting.

@@ -224,9 +224,9 @@ namespace Assets.Scripts.Menu.CarMenu
 
             if (_cars.Count > next)
             {
-                var currentCar = Instantiate(_cars[next]);
-                currentCar.transform.SetParent(NextCar.transform, false);
-                currentCar.GetComponent<BaseDesignCar>().Init();
+                var nextCar = Instantiate(_cars[next]);
+                nextCar.transform.SetParent(NextCar.transform, false);
+                nextCar.GetComponent<BaseDesignCar>().Init();
                 NextButton.IsEnabled = true;
             }
             else
@@ -253,9 +253,9 @@ namespace Assets.Scripts.Menu.CarMenu
 
             if (previous >= 0)
             {
-                var currentCar = Instantiate(_cars[previous]);
-                currentCar.transform.SetParent(PreviousCar.transform, false);
-                currentCar.GetComponent<BaseDesignCar>().Init();
+                var previousCar = Instantiate(_cars[previous]);
+                previousCar.transform.SetParent(PreviousCar.transform, false);
+                previousCar.GetComponent<BaseDesignCar>().Init();
                 PreviousButton.IsEnabled = true;
             }
             else

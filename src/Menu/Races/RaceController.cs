@@ -43,17 +43,17 @@ namespace Assets.Scripts.Menu.Races
         public void Init(RaceProgress raceProgress)
         {
             OpenCups = raceProgress.GetOpenCups();
-            Sprite firstCupSprite = SpriteCache.GetSprite("SpriteSheets/MenuCommon_1", "cup_0");
+            Sprite emptyCupSprite = SpriteCache.GetSprite("SpriteSheets/MenuCommon_1", "cup_0");
             Sprite fullCupSprite = SpriteCache.GetSprite("SpriteSheets/MenuCommon_0", "cup_1");
             // Cups not earned always show the empty sprite; earned cups appear empty while the
             // race is locked.
             for (var i = OpenCups; i < 5; i++)
             {
-                Cups[i].GetComponent<Image>().sprite = firstCupSprite;
+                Cups[i].GetComponent<Image>().sprite = emptyCupSprite;
             }
             for (var i = 0; i < OpenCups; i++)
             {
-                Cups[i].GetComponent<Image>().sprite = IsLock ? firstCupSprite : fullCupSprite;
+                Cups[i].GetComponent<Image>().sprite = IsLock ? emptyCupSprite : fullCupSprite;
             }
             SetMap();
             SetMode();
