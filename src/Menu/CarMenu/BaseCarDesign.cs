@@ -27,7 +27,7 @@ namespace Assets.Scripts.Menu.CarMenu
         public virtual void Init()
         {
             // Every Init starts on the body, whatever key was active before.
-            ActiveCarPartKey = Helper.CarSpecificationHelper.DesignBodyKey;
+            ActiveCarPartKey = (int)Helper.CarSpecificationsType.Body;
 
             // Each Init adds another handler, so Clear must run between two Init calls or
             // SetActiveCarPart fires twice.
@@ -55,22 +55,22 @@ namespace Assets.Scripts.Menu.CarMenu
             // nothing, and any other key throws.
             switch (ActiveCarPartKey)
             {
-                case Helper.CarSpecificationHelper.DesignBodyKey:
+                case (int)Helper.CarSpecificationsType.Body:
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetCabin(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetWheel(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffiti(0);
                     break;
-                case Helper.CarSpecificationHelper.DesignCabinKey:
+                case (int)Helper.CarSpecificationsType.Cabin:
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetBody(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetWheel(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffiti(0);
                     break;
-                case Helper.CarSpecificationHelper.DesignWheelKey:
+                case (int)Helper.CarSpecificationsType.Wheel:
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetBody(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetCabin(0);
                     CarsMenu.ChangeCarController.CurrentEditorDesignCar.SetGraffiti(0);
                     break;
-                case Helper.CarSpecificationHelper.DesignGraffitiKey:
+                case (int)Helper.CarSpecificationsType.Graffiti:
                     break;
                 default:
 					throw new System.NotImplementedException("Unknown ActiveCarPartKey: " + ActiveCarPartKey);

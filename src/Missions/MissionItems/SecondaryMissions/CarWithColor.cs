@@ -26,9 +26,9 @@ namespace Assets.Scripts.Missions.MissionItems.SecondaryMissions
             // Any part passes if body, cabin or wheels has the colour.
             if (_carPart == CarPart.Any)
             {
-                var colorWithBody = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignBodyKey);
-                var colorWithCabin = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignCabinKey);
-                var colorWithWheel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, CarSpecificationHelper.DesignWheelKey);
+                var colorWithBody = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, (int)CarPart.Body);
+                var colorWithCabin = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, (int)CarPart.Cabin);
+                var colorWithWheel = (DesignColorPart)CarSpecificationHelper.Get(gameInfo.CarId, (int)CarPart.Wheel);
                 Result = colorWithBody == _color || colorWithCabin == _color || colorWithWheel == _color ? 1 : 0;
             }
             else
